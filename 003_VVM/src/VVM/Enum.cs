@@ -1,0 +1,8 @@
+using System;
+
+namespace VVM
+{
+    class Enum
+    {
+    }
+}
