@@ -1074,7 +1074,7 @@ namespace Dalradex.WindowsMobile.Controls
                             else
                             {
                                 pos = (int)((pt.X - this.mouseStartPos - this._indentWidth) * (this._maximum - this._minimum)
-                                    / (this.Width - 2 * this._indentWidth - this._trackerSize.Width) + 0.5) - this._trackerRect.Width / 2;
+                                    / (this.Width - 2 * this._indentWidth - this._trackerSize.Width) + 0.5);
                                 
                             }
                             break;
@@ -1103,10 +1103,9 @@ namespace Dalradex.WindowsMobile.Controls
                 }
                 finally
                 {
-                    // pos is not clamped here, so the value can leave the Minimum to Maximum
-                    // range. In horizontal mode, subtracting half the tracker width can make it
-                    // negative.
-                    this._value = this._minimum + pos;
+                    // The value is clamped to the Minimum to Maximum range, as the vertical
+                    // mapping can pass the top by a few steps.
+                    this._value = Math.Max(this._minimum, Math.Min(this._maximum, this._minimum + pos));
                     this.Invalidate();
 
                     this.OnValueChanged(this._value);

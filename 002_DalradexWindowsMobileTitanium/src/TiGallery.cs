@@ -37,7 +37,7 @@ namespace Dalradex.WindowsMobile.Titanium
         /// </summary>
         Rectangle[] itemzones;                      //显示每个item的矩形画面区域
         //绘制时的缩放比例，通过scalecontrol获取
-        SizeF scaleFactor;
+        SizeF scaleFactor = new SizeF(1, 1);
         /// <summary>
         /// The painted item whose centre is nearest the control centre; it is the target for
         /// snapping.
@@ -288,8 +288,8 @@ namespace Dalradex.WindowsMobile.Titanium
             this.xLeft += disntace;
         }
         /// <summary>
-        /// Closes a quarter of the gap each tick. Motion ends once the centre is exact; integer
-        /// division means gaps under 4 pixels no longer shrink.
+        /// Closes a quarter of the gap, and at least a pixel, each tick. Motion ends once the
+        /// centre is exact.
         /// </summary>
         public bool RubberBand()
         {
@@ -297,7 +297,7 @@ namespace Dalradex.WindowsMobile.Titanium
             int hwidth = this.itemzones[tmpIndex].Width / 2;
             int center = this.itemzones[tmpIndex].Left + hwidth;
             int disntace = (this.Width / 2) - center;
-            this.xLeft += disntace/4;
+            this.xLeft += disntace / 4 + Math.Sign(disntace);
             if (center != this.Width / 2)
                 anymotion = true;
             return anymotion;
@@ -400,16 +400,14 @@ namespace Dalradex.WindowsMobile.Titanium
             }
             last = index - 1;
 
-            // Finds the item whose centre is nearest the control centre. The running minimum
-            // stores a signed value, so after an item right of centre any later item counts as
-            // nearer.
+            // Finds the item whose centre is nearest the control centre.
             int nMinCenterDiff = Width;
             for (index = first; index <= last; index++)
             {
                 int nCenterDiff = Math.Abs((Width / 2) - (itemzones[index].Left + (itemzones[index].Width / 2)));
                 if (nMinCenterDiff > nCenterDiff)
                 {
-                    nMinCenterDiff = (Width / 2) - (itemzones[index].Left + (itemzones[index].Width / 2));
+                    nMinCenterDiff = nCenterDiff;
                     tmpIndex = index;
                 }
             }

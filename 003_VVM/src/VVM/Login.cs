@@ -5,7 +5,6 @@ using Microsoft.WindowsMobile.Status;
 
 using VVM.Exceptions;
 using VVM.Oem;
-using VVM.Services;
 
 namespace VVM
 {

@@ -5,6 +5,7 @@ namespace VVM
 {
     public class Shell
     {
+        [StructLayout(LayoutKind.Sequential)]
         sealed class ShellExecuteInfo
         {
             public uint cbSize = 60;

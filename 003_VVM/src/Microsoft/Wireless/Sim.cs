@@ -53,7 +53,7 @@ namespace Microsoft.Wireless
                     {
                         byte* pb = bPAI;
                         PhoneAddressInformation.AddressType = (AddressType)Marshal.ReadInt32((IntPtr)pb);
-                        pb += Marshal.SizeOf(PhoneAddressInformation.AddressType);
+                        pb += sizeof(AddressType);
                         PhoneAddressInformation.Address = Marshal.PtrToStringUni((IntPtr)pb);
                     }
                 }

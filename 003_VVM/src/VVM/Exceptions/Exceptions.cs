@@ -44,4 +44,103 @@ namespace VVM.Exceptions
         {
         }
     }
+
+    /// <summary>
+    /// The login name or password is wrong.
+    /// </summary>
+    public sealed class InvalidLoginException : VoiceMailException
+    {
+        internal InvalidLoginException(VoiceMailError error)
+            : base(error)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The message does not exist.
+    /// </summary>
+    public sealed class NoSuchMessageException : VoiceMailException
+    {
+        internal NoSuchMessageException(VoiceMailError error)
+            : base(error)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The voicemail location number is wrong.
+    /// </summary>
+    public sealed class InvalidVoiceMailLocationException : VoiceMailException
+    {
+        internal InvalidVoiceMailLocationException(VoiceMailError error)
+            : base(error)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The server could not parse XML.
+    /// </summary>
+    public sealed class XMLParseException : VoiceMailException
+    {
+        internal XMLParseException(VoiceMailError error)
+            : base(error)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The phone is not provisioned.
+    /// </summary>
+    public sealed class NonProvisionedPhoneException : VoiceMailException
+    {
+        internal NonProvisionedPhoneException(VoiceMailError error)
+            : base(error)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The self provisioning server could not be contacted.
+    /// </summary>
+    public sealed class SelfProvisioningContactException : VoiceMailException
+    {
+        internal SelfProvisioningContactException(VoiceMailError error)
+            : base(error)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The service request's XML could not be parsed.
+    /// </summary>
+    public sealed class XmlParseRequestException : VoiceMailException
+    {
+        internal XmlParseRequestException(VoiceMailError error)
+            : base(error)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The VVM gateway could not be contacted.
+    /// </summary>
+    public sealed class VVMGatewayContactException : VoiceMailException
+    {
+        internal VVMGatewayContactException(VoiceMailError error)
+            : base(error)
+        {
+        }
+    }
+
+    /// <summary>
+    /// The version number is not valid.
+    /// </summary>
+    public sealed class InvalidVersionNumberException : VoiceMailException
+    {
+        internal InvalidVersionNumberException(VoiceMailError error)
+            : base(error)
+        {
+        }
+    }
 }

@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Dalradex.WindowsMobile.Controls;
+using Xunit;
+using static Tests.Helpers;
+
+namespace Tests
+{
+    public class ControlsTests
+    {
+        static readonly Color Ball = Color.FromArgb(40, 90, 200);
+
+        [Fact]
+        public void SliderStepsWithArrowAndPageKeys()
+        {
+            Slider slider = new Slider { Maximum = 10, SmallChange = 1, LargeChange = 5 };
+            using (Host(slider))
+            {
+                List<double> changes = new List<double>();
+                slider.ValueChanged += (s, v) => changes.Add(v);
+                foreach (Keys key in new[] { Keys.Right, Keys.PageUp, Keys.PageUp, Keys.Left, Keys.PageDown, Keys.Down, Keys.Up })
+                    Call(slider, "OnKeyDown", new KeyEventArgs(key));
+                Assert.Equal(new double[] { 1, 6, 10, 9, 4, 3, 4 }, changes);
+                Assert.Equal(4, slider.Value);
+            }
+        }
+
+        [Fact]
+        public void SliderFollowsADragWithinItsRange()
+        {
+            Slider slider = new Slider { Width = 123 };
+            using (Host(slider))
+            {
+                int changes = 0, scrolls = 0;
+                slider.ValueChanged += (s, v) => changes++;
+                slider.Scroll += (s, e) => scrolls++;
+                Call(slider, "OnMouseDown", Mouse(60, 5));
+                for (int x = -20; x <= slider.Width + 20; x += 5)
+                {
+                    Call(slider, "OnMouseMove", Mouse(x, 5));
+                    Assert.InRange(slider.Value, 0, 100);
+                }
+                Assert.Equal(100, slider.Value);
+                Call(slider, "OnMouseMove", Mouse(slider.Width / 2, 5));
+                Assert.InRange(slider.Value, 40, 60);
+                slider.Value = 5; // ignored while the finger is down
+                Assert.InRange(slider.Value, 40, 60);
+                Call(slider, "OnMouseMove", Mouse(-20, 5));
+                Assert.Equal(0, slider.Value);
+                Call(slider, "OnMouseUp", Mouse(-20, 5));
+                Assert.Equal(1, scrolls);
+                Assert.True(changes > 30);
+            }
+        }
+
+        [Fact]
+        public void SliderPaintsItsTrackAndBall()
+        {
+            Slider slider = new Slider { Width = 200, Value = 0 };
+            using (Host(slider))
+            {
+                Assert.Equal(Ball.ToArgb(), FindBallColumn(slider, out int left).ToArgb());
+                slider.Value = 100;
+                FindBallColumn(slider, out int right);
+                Assert.True(right > left + 100);
+                using (Bitmap bitmap = Paint(slider))
+                    Assert.Equal(Color.LightGray.ToArgb(), bitmap.GetPixel(30, slider._trackerRect.Top + slider.TrackerSize.Height / 2).ToArgb());
+            }
+        }
+
+        static Color FindBallColumn(Slider slider, out int column)
+        {
+            using (Bitmap bitmap = Paint(slider))
+                for (column = 0; column < bitmap.Width; column++)
+                    for (int y = 0; y < bitmap.Height; y++)
+                        if (bitmap.GetPixel(column, y).ToArgb() == Ball.ToArgb())
+                            return bitmap.GetPixel(column, y);
+            return Color.Empty;
+        }
+
+        [Fact]
+        public void SliderRangeRules()
+        {
+            Slider slider = new Slider();
+            using (Host(slider))
+            {
+                slider.Value = 150;
+                Assert.Equal(100, slider.Value);
+                slider.Value = -5;
+                Assert.Equal(0, slider.Value);
+
+                slider.Minimum = 120; // pushes Maximum and Value up
+                Assert.Equal(new[] { 120, 120, 120 }, new[] { slider.Minimum, slider.Maximum, slider.Value });
+                slider.Maximum = 50; // pulls Minimum and Value down
+                Assert.Equal(new[] { 50, 50, 50 }, new[] { slider.Minimum, slider.Maximum, slider.Value });
+
+                slider.SetRange(10, 20);
+                Assert.Equal(new[] { 10, 20, 20 }, new[] { slider.Minimum, slider.Maximum, slider.Value });
+                slider.SetRange(30, 25);
+                Assert.Equal(new[] { 25, 25, 25 }, new[] { slider.Minimum, slider.Maximum, slider.Value });
+
+                slider.SetRange(0, 10);
+                int changes = 0;
+                slider.ValueChanged += (s, v) => changes++;
+                slider.Increment(7);
+                slider.Increment(7);
+                Assert.Equal(10, slider.Value);
+                slider.Decrement(4);
+                slider.Decrement(20);
+                slider.Decrement(1);
+                Assert.Equal(0, slider.Value);
+                Assert.Equal(5, changes);
+
+                slider.Value = 8;
+                slider.ResetAppearance();
+                Assert.Equal(0, slider.Value);
+            }
+        }
+
+        [Fact]
+        public void SliderXFollowsADragAndSlidesOnRelease()
+        {
+            SliderX slider = new SliderX { Width = 200, Height = 30, Max = 10 };
+            using (Host(slider))
+            {
+                double travel = slider.Width - slider.SliderImage.Width;
+                List<double> moves = new List<double>(), slides = new List<double>();
+                slider.PositionChanged += (s, e) => moves.Add(e.Position);
+                slider.Slide += (s, e) => slides.Add(e.Position);
+
+                Call(slider, "OnMouseDown", Mouse(0, 15));
+                Call(slider, "OnMouseMove", Mouse(100, 15));
+                Assert.Equal((100 - slider.SliderImage.Width / 2) * 10 / travel, slider.Position, 6);
+                slider.Position = 1; // ignored while dragging
+                Call(slider, "OnMouseMove", Mouse(500, 15));
+                Assert.Equal(10, slider.Position);
+                Call(slider, "OnMouseMove", Mouse(-50, 15));
+                Call(slider, "OnMouseUp", Mouse(-50, 15));
+                Assert.Equal(3, moves.Count);
+                Assert.Equal(new double[] { 0 }, slides);
+
+                slider.Position = 2.5;
+                Assert.Equal((int)(travel * 0.25) * 10 / travel, slider.Position, 6);
+                Assert.Equal(4, moves.Count);
+
+                using (Bitmap bitmap = Paint(slider))
+                {
+                    Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(slider.Width - 5, 15).ToArgb());
+                    Assert.Equal(Ball.ToArgb(), bitmap.GetPixel((int)(travel * 0.25) + 3, 15).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void SliderXPositionRules()
+        {
+            SliderX slider = new SliderX { Width = 100, Min = 5, Max = 5 };
+            slider.Position = 3;
+            Assert.Equal(0, slider.Position); // an empty range has no position
+            slider.Min = -10;
+            slider.Max = 10;
+            slider.Position = 20; // the range is 0 to Max - Min
+            Assert.Equal(20, slider.Position, 6);
+        }
+    }
+}

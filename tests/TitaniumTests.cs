@@ -1,0 +1,376 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Dalradex.WindowsMobile.Titanium;
+using Dalradex.WindowsMobile.Titanium.Curves;
+using Dalradex.WindowsMobile.Titanium.Utility;
+using Xunit;
+using static Tests.Helpers;
+
+namespace Tests
+{
+    public class TitaniumTests
+    {
+        static string[] Items(int count)
+        {
+            return Enumerable.Range(0, count).Select(i => "item " + i).ToArray();
+        }
+
+        static TiList List(out List<int> selections)
+        {
+            TiList list = new TiList { Bounds = new Rectangle(0, 0, 240, 200) };
+            list.SetListAdapter(new StringAdapter(Items(20)));
+            List<int> seen = selections = new List<int>();
+            list.SelectedIndexChanged += (s, e) => seen.Add(e.Index);
+            return list;
+        }
+
+        static bool Stopped(Control control)
+        {
+            return (ActionState)Field(control, "state") == ActionState.Stopped;
+        }
+
+        [Fact]
+        public void TiListTapSelectsTheItemUnderIt()
+        {
+            TiList list = List(out List<int> selections);
+            using (Host(list))
+            {
+                Tap(list, 10, 90);
+                Tap(list, 10, 90);
+                list.RealIndexChangeFlag = true;
+                Tap(list, 10, 90);
+                Tap(list, 10, 130);
+                Assert.Equal(new[] { 2, 2, 3 }, selections);
+                Assert.Equal(3, list.SelectedIndex);
+            }
+        }
+
+        [Fact]
+        public void TiListDragScrollsAndAFlickGlidesThenRubberBands()
+        {
+            TiList list = List(out List<int> selections);
+            using (Host(list))
+            {
+                Drag(list, Line(10, 190, 10, 10, 9));
+                Assert.True(RunUntil(() => Stopped(list)));
+                Tap(list, 10, 5);
+                Assert.True(selections.Last() >= 3);
+
+                // Pulled down past the top, the list glides on, then springs back to its first item.
+                list.EnsureVisible(0);
+                Application.DoEvents();
+                Drag(list, Line(10, 10, 10, 60, 5));
+                int released = (int)Field(list, "yTop"), furthest = released;
+                Assert.True(RunUntil(() => { furthest = Math.Max(furthest, (int)Field(list, "yTop")); return Stopped(list); }));
+                Assert.True(furthest > released);
+                Tap(list, 10, 5);
+                Assert.Equal(0, selections.Last());
+            }
+        }
+
+        [Fact]
+        public void TiListEnsureVisibleAndRubberBandRules()
+        {
+            TiList list = List(out List<int> selections);
+            using (Host(list))
+            {
+                list.EnsureVisible(15); // lands at the bottom of the view
+                Tap(list, 10, 180);
+                Tap(list, 10, 10);
+                list.EnsureVisible(2); // lands at the top
+                Tap(list, 10, 10);
+                Assert.Equal(new[] { 15, 11, 2 }, selections);
+
+                // A short list is not pushed off the top, and a tap below the last item selects nothing.
+                list.SetListAdapter(new StringAdapter(Items(2)));
+                list.RubberBand();
+                Assert.True(RunUntil(() => Stopped(list)));
+                Tap(list, 10, 10);
+                Tap(list, 10, 150);
+                Assert.Equal(new[] { 15, 11, 2, 0 }, selections);
+            }
+        }
+
+        [Fact]
+        public void TiListDrawsItsGlassOverTheItems()
+        {
+            TiList list = List(out _);
+            list.GlassHead = new GlassFile(SkinFile(Color.Red, 240, 20));
+            list.GlassFoot = new GlassFile(SkinFile(Color.Lime, 240, 20));
+            using (Host(list))
+            using (Bitmap bitmap = Paint(list))
+            {
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(100, 10).ToArgb());
+                Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(100, 190).ToArgb());
+                Assert.NotEqual(Color.Red.ToArgb(), bitmap.GetPixel(100, 100).ToArgb());
+            }
+        }
+
+        static TiGallery Gallery(out List<int> selections)
+        {
+            TiGallery gallery = new TiGallery { Bounds = new Rectangle(0, 0, 240, 60) };
+            gallery.SetListAdapter(new StringAdapter(Items(10), 80, StringAdapter.ControlOrientation.Horizontal));
+            List<int> seen = selections = new List<int>();
+            gallery.SelectedIndexChanged += (s, e) => seen.Add(e.Index);
+            return gallery;
+        }
+
+        static int Centred(TiGallery gallery)
+        {
+            Rectangle[] zones = (Rectangle[])Field(gallery, "itemzones");
+            return Array.FindIndex(zones, z => z.Left + z.Width / 2 == gallery.Width / 2);
+        }
+
+        [Fact]
+        public void TiGalleryTapSelectsAndCentresTheItem()
+        {
+            TiGallery gallery = Gallery(out List<int> selections);
+            using (Host(gallery))
+            {
+                Tap(gallery, 200, 30);
+                Application.DoEvents();
+                Assert.Equal(2, Centred(gallery));
+                Tap(gallery, 200, 30);
+                Application.DoEvents();
+                Assert.Equal(3, Centred(gallery));
+                Assert.Equal(new[] { 2, 3 }, selections);
+            }
+        }
+
+        [Fact]
+        public void TiGalleryFlickGlidesAndSnapsTheNearestItem()
+        {
+            TiGallery gallery = Gallery(out List<int> selections);
+            using (Host(gallery))
+            {
+                Drag(gallery, Line(230, 30, 60, 30, 5));
+                Assert.True(RunUntil(() => Stopped(gallery)));
+                Application.DoEvents();
+                Assert.True(gallery.SelectedIndex > 2);
+                Assert.Equal(gallery.SelectedIndex, Centred(gallery));
+                Assert.Equal(new[] { gallery.SelectedIndex }, selections);
+
+                // With ThrowAllIndexChanges the selection follows each item that passes the centre.
+                gallery.ThrowAllIndexChanges = true;
+                Drag(gallery, Line(10, 30, 230, 30, 5));
+                Assert.True(RunUntil(() => Stopped(gallery)));
+                Assert.True(selections.Count > 2);
+                Assert.Equal(gallery.SelectedIndex, Centred(gallery));
+            }
+        }
+
+        [Fact]
+        public void TiFliqListSelectsAndScrollsWithinBounds()
+        {
+            TiFliqList<string> list = new TiFliqList<string> { Bounds = new Rectangle(0, 0, 240, 100), ItemList = Items(20).ToList(), HighlightColor = Color.Red };
+            List<int> selections = new List<int>();
+            list.SelectedIndexChanged += (s, e) => selections.Add(e.Index);
+            using (Host(list))
+            {
+                Call(list, "OnMouseDown", Mouse(10, 30));
+                Call(list, "OnClick", EventArgs.Empty);
+                using (Bitmap bitmap = Paint(list))
+                    Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(230, 30).ToArgb());
+
+                Call(list, "OnMouseDown", Mouse(10, 90));
+                Call(list, "OnMouseMove", Mouse(10, 10));
+                Assert.Equal(-80, (int)Field(list, "yOffset"));
+                Call(list, "OnMouseMove", Mouse(10, -900));
+                Assert.Equal(-300, (int)Field(list, "yOffset"));
+                Call(list, "OnMouseMove", Mouse(10, 900));
+                Assert.Equal(0, (int)Field(list, "yOffset"));
+
+                list.SelectedIndex = 15;
+                list.EnsureVisible();
+                Call(list, "OnMouseDown", Mouse(10, 70));
+                Call(list, "OnClick", EventArgs.Empty);
+                Assert.Equal(new[] { 1, 15, 14 }, selections);
+            }
+        }
+
+        [Fact]
+        public void TiFliqControlFollowsADragThenRubberBandsToCoverItsParent()
+        {
+            TiFliqControl panel = new TiFliqControl { Bounds = new Rectangle(0, 0, 400, 600), TravelHorizontal = false };
+            using (Host(panel, 240, 200))
+            {
+                Drag(panel, Line(10, 150, 10, 100, 5));
+                Assert.InRange(panel.Top, -50, -40);
+                Assert.True(RunUntil(() => !(bool)((Timer)Field(panel, "timer")).Enabled));
+                Assert.True(panel.Top <= 0 && panel.Bottom >= 200);
+
+                Drag(panel, Line(10, 10, 10, 70, 3));
+                Assert.True(RunUntil(() => !(bool)((Timer)Field(panel, "timer")).Enabled));
+                Assert.Equal(0, panel.Top);
+            }
+        }
+
+        [Fact]
+        public void TiFormPaintsItsTextureImageOrColourUnderItsGlass()
+        {
+            using (TiForm form = new TiForm { ClientSize = new Size(200, 200), BackColor = Color.WhiteSmoke })
+            {
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), Pixel(form));
+                form.BackColor = Color.Red;
+                Assert.Equal(Color.Red.ToArgb(), Pixel(form));
+                Bitmap blue = new Bitmap(10, 10);
+                using (Graphics g = Graphics.FromImage(blue))
+                    g.Clear(Color.Blue);
+                form.BackgroundImage = blue;
+                Assert.Equal(Color.Blue.ToArgb(), Pixel(form));
+                form.Glass = new GlassFile(SkinFile(Color.FromArgb(128, 255, 0, 0), 20, 20));
+                Color mixed = Color.FromArgb(Pixel(form));
+                Assert.True(mixed.R > 100 && mixed.B > 100, mixed.ToString());
+            }
+        }
+
+        static int Pixel(Control control)
+        {
+            using (Bitmap bitmap = Paint(control))
+                return bitmap.GetPixel(control.ClientSize.Width / 2, control.ClientSize.Height / 2).ToArgb();
+        }
+
+        [Fact]
+        public void TiVVMFormPicksItsImageByItsShape()
+        {
+            using (TiVVMForm form = new TiVVMForm { ClientSize = new Size(200, 300) })
+            {
+                Bitmap portrait = new Bitmap(4, 4), landscape = new Bitmap(4, 4);
+                using (Graphics g = Graphics.FromImage(portrait))
+                    g.Clear(Color.Red);
+                using (Graphics g = Graphics.FromImage(landscape))
+                    g.Clear(Color.Blue);
+                form.SetBackGroundImage(portrait, landscape);
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal(Color.Red.ToArgb(), Pixel(form));
+                form.ClientSize = new Size(300, 200);
+                Application.DoEvents();
+                Assert.Equal(Color.Blue.ToArgb(), Pixel(form));
+            }
+        }
+
+        [Fact]
+        public void TiLabelAndTiPictureBoxPaintThroughTheirBuffers()
+        {
+            TiLabel label = new TiLabel { Bounds = new Rectangle(0, 0, 200, 40), Text = "WWWW", ForeColor = Color.Black, BackColor = Color.White, Font = new Font(FontFamily.GenericSansSerif, 14) };
+            TiPictureBox picture = new TiPictureBox { Bounds = new Rectangle(0, 50, 100, 100), Glass = new GlassFile(SkinFile(Color.Lime, 10, 10)) };
+            using (Form form = Host(label))
+            {
+                form.Controls.Add(picture);
+                Assert.True(Ink(label, 0, 100) && !Ink(label, 100, 200));
+                label.StringAlignment = StringAlignment.Far;
+                Assert.True(!Ink(label, 0, 100) && Ink(label, 100, 200));
+                Assert.Equal(Color.Lime.ToArgb(), Pixel(picture));
+            }
+        }
+
+        /// <summary>Whether dark text shows between the two columns.</summary>
+        static bool Ink(Control control, int from, int to)
+        {
+            using (Bitmap bitmap = Paint(control))
+                for (int x = from; x < to; x++)
+                    for (int y = 0; y < bitmap.Height; y++)
+                        if (bitmap.GetPixel(x, y).R < 100)
+                            return true;
+            return false;
+        }
+
+        [Theory]
+        [InlineData(TiTransitionStyle.SlideLeft)]
+        [InlineData(TiTransitionStyle.SlideRight)]
+        [InlineData(TiTransitionStyle.CrossFade)]
+        public void TiTransitionPlaysOverTheRectangleAndRemovesItsBox(TiTransitionStyle style)
+        {
+            using (Form form = new Form { ClientSize = new Size(240, 200) })
+            {
+                form.Show();
+                Bitmap next = new Bitmap(120, 80);
+                using (Graphics g = Graphics.FromImage(next))
+                    g.Clear(Color.Red);
+                TiTransition transition = new TiTransition { Left = 10, Top = 20, Width = 120, Height = 80, AnimationSteps = 4, Image = next };
+                transition.Animate(form, style);
+                Control box = form.Controls[0];
+                Assert.Equal(new Rectangle(10, 20, 120, 80), box.Bounds);
+                Assert.True(RunUntil(() => form.Controls.Count == 0));
+                using (Bitmap last = new Bitmap((Image)Field(box, "backbuffer")))
+                    Assert.Equal(Color.Red.ToArgb(), last.GetPixel(60, 40).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void StringAdapterMeasuresAndPaintsInEitherOrientation()
+        {
+            Rectangle bounds = new Rectangle(0, 0, 240, 60);
+            StringAdapter vertical = new StringAdapter(Items(3)) { SelectedColor = Color.Red };
+            StringAdapter horizontal = new StringAdapter(Items(3), 80, StringAdapter.ControlOrientation.Horizontal);
+            Assert.Equal(new Size(240, 40), vertical.Measure(false, 0, bounds));
+            Assert.Equal(new Size(80, 60), horizontal.Measure(false, 0, bounds));
+            horizontal.ScaleControl(new SizeF(1, 1.5f));
+            Assert.Equal(new Size(120, 60), horizontal.Measure(false, 0, bounds));
+
+            using (Bitmap bitmap = new Bitmap(240, 100))
+            using (Graphics g = Graphics.FromImage(bitmap))
+            {
+                vertical.PaintItem(new PaintEventArgs(g, new Rectangle(0, 50, 240, 50)), true, false, 1);
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(5, 55).ToArgb());
+                Assert.Equal(0, bitmap.GetPixel(5, 95).ToArgb()); // only ItemSize rows are painted
+            }
+        }
+
+        [Fact]
+        public void CurvesGiveTheirValues()
+        {
+            ICurve cubic = new Cubic(), linear = new Linear();
+            Assert.Equal(new[] { 0f, 0.15625f, 0.5f, 1f }, new[] { 0f, 0.25f, 0.5f, 1f }.Select(cubic.GetValue));
+            Assert.Equal(0.3f, linear.GetValue(0.3f));
+        }
+
+        [Fact]
+        public void MousePathTellsAClickFromADragAndVectorGivesSpeeds()
+        {
+            MousePath path = new MousePath();
+            path.Begin();
+            PathPoint first = path.First;
+            path.Push(new PathPoint(first.X + 15, first.Y, first.Ticks + 10));
+            Assert.True(path.IsClick);
+            path.Push(new PathPoint(first.X + 16, first.Y, first.Ticks + 20));
+            Assert.False(path.IsClick);
+            path.Push(new PathPoint(first.X, first.Y, first.Ticks + 30)); // back at the start: still a drag
+            Assert.False(path.IsClick);
+
+            Vector vector = path.GetVector(); // from the point pushed out to the earliest one kept
+            Assert.Equal(15, vector.XSpeed);
+            Vector flick = new Vector(new PathPoint(0, 0, 100), new PathPoint(30, 60, 110));
+            Assert.Equal(30f, flick.CalculateYSpeed(5));
+            Assert.Equal(15f, flick.CalculateXSpeed(5));
+        }
+
+        [Fact]
+        public void BackBufferShowsThroughOnlyForWhiteSmoke()
+        {
+            TiLabel label = new TiLabel { Bounds = new Rectangle(0, 0, 50, 20), BackColor = Color.WhiteSmoke };
+            using (Form plain = Host(label))
+            {
+                plain.BackColor = Color.Red;
+                Assert.Equal(Color.Red.ToArgb(), Pixel(label));
+                label.BackColor = Color.Blue;
+                Assert.Equal(Color.Blue.ToArgb(), Pixel(label));
+            }
+            using (TiForm glass = new TiForm { ClientSize = new Size(100, 100), BackColor = Color.Lime })
+            {
+                TiLabel through = new TiLabel { Bounds = new Rectangle(0, 0, 50, 20), BackColor = Color.WhiteSmoke };
+                glass.Controls.Add(through);
+                glass.Show();
+                Application.DoEvents();
+                Pixel(glass);
+                Assert.Equal(Color.Lime.ToArgb(), Pixel(through));
+            }
+        }
+    }
+}
