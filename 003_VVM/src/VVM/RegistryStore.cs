@@ -171,12 +171,12 @@ namespace VVM
 
             try
             {
-                RegistryKey line1Key = Registry.CurrentUser.OpenSubKey("\\System\\State\\Messages\\vmail\\Line1\\Unread", true);
+                RegistryKey line1Key = Registry.CurrentUser.OpenSubKey("System\\State\\Messages\\vmail\\Line1\\Unread", true);
                 line1Key.SetValue("Count", count);
                 line1Key.Close();
 
                 //Read the count for line 2
-                RegistryKey line2Key = Registry.CurrentUser.OpenSubKey("\\System\\State\\Messages\\vmail\\Line2\\Unread", true);
+                RegistryKey line2Key = Registry.CurrentUser.OpenSubKey("System\\State\\Messages\\vmail\\Line2\\Unread", true);
                 try
                 {
                     line2Count = (int)line2Key.GetValue("Count");
@@ -187,7 +187,7 @@ namespace VVM
                 }
                 line2Key.Close();
 
-                RegistryKey totalCountKey = Registry.CurrentUser.OpenSubKey("\\System\\State\\Messages\\vmail\\Total\\Unread", true);
+                RegistryKey totalCountKey = Registry.CurrentUser.OpenSubKey("System\\State\\Messages\\vmail\\Total\\Unread", true);
                 totalCountKey.SetValue("Count", count + line2Count);
                 totalCountKey.Close();
             }
