@@ -64,6 +64,8 @@ namespace Dalradex.WindowsMobile.Titanium
         }
 
         private void Control_MouseMove(object sender, MouseEventArgs e) {
+            // A touch screen only moves while pressed; a mouse also moves over the control.
+            if (e.Button != MouseButtons.Left) return;
             mousepath.Push();
 
             if (TravelVertical) { Top = thisDown.Y - (mouseDown.Y - MousePosition.Y); }

@@ -130,6 +130,8 @@ namespace Dalradex.WindowsMobile.Titanium
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            // A touch screen only moves while pressed; a mouse also moves over the control.
+            if (e.Button != MouseButtons.Left) return;
 
 
             // The list follows the finger relative to where the drag started, so its position does

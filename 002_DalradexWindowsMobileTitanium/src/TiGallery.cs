@@ -149,6 +149,8 @@ namespace Dalradex.WindowsMobile.Titanium
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            // A touch screen only moves while pressed; a mouse also moves over the control.
+            if (e.Button != MouseButtons.Left) return;
             mousepath.Push();
             xLeft = xLeftDown - (mousepath.First.X - mousepath.Last.X);
             state = ActionState.Dragging;
