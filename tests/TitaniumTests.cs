@@ -209,6 +209,26 @@ namespace Tests
         }
 
         [Fact]
+        public void TouchControlsIgnoreAMouseMovingWithoutAPress()
+        {
+            MouseEventArgs hover = new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0);
+            TiGallery gallery = Gallery(out _);
+            TiFliqList<string> list = new TiFliqList<string> { Bounds = new Rectangle(0, 60, 240, 100), ItemList = Items(20).ToList() };
+            TiFliqControl panel = new TiFliqControl { Bounds = new Rectangle(0, 160, 400, 600) };
+            using (Form form = Host(gallery))
+            {
+                form.Controls.AddRange(new Control[] { list, panel });
+                Call(gallery, "OnMouseMove", hover);
+                Assert.Equal(0, (int)Field(gallery, "xLeft"));
+                Tap(list, 10, 90);
+                Call(list, "OnMouseMove", hover);
+                Assert.Equal(0, (int)Field(list, "yOffset"));
+                Call(panel, "OnMouseMove", hover);
+                Assert.Equal(160, panel.Top);
+            }
+        }
+
+        [Fact]
         public void TiFormPaintsItsTextureImageOrColourUnderItsGlass()
         {
             using (TiForm form = new TiForm { ClientSize = new Size(200, 200), BackColor = Color.WhiteSmoke })
