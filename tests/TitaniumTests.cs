@@ -234,6 +234,7 @@ namespace Tests
             using (TiForm form = new TiForm { ClientSize = new Size(200, 200), BackColor = Color.WhiteSmoke })
             {
                 form.Show();
+                Call(form, "OnActivated", EventArgs.Empty); // snaps the screen through coredll
                 Application.DoEvents();
                 Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), Pixel(form));
                 form.BackColor = Color.Red;
