@@ -19,12 +19,6 @@ namespace Microsoft.WindowsMobile.Status
 
     public class ChangeEventArgs : EventArgs
     {
-        public ChangeEventArgs(object newValue)
-        {
-            NewValue = newValue;
-        }
-
-        public object NewValue { get; private set; }
     }
 
     /// <summary>
@@ -64,7 +58,7 @@ namespace Microsoft.WindowsMobile.Status
             }
             foreach (SystemState state in watching)
                 if (state.Changed != null)
-                    state.Changed(state, new ChangeEventArgs(value));
+                    state.Changed(state, new ChangeEventArgs());
         }
 
         private static int Value(SystemProperty property)
