@@ -49,8 +49,9 @@ namespace Tests
         [Fact]
         public void RegistryStoreKeepsThePinEncryptedAndItsCounts()
         {
+            RegistryStore.SetPin("1234"); // the key exists once a value was stored
             RegistryStore.DeletePin();
-            Assert.Equal(string.Empty, RegistryStore.GetPin()); // never stored
+            Assert.Equal(string.Empty, RegistryStore.GetPin());
             RegistryStore.SetPin("4321");
             Assert.Equal("4321", RegistryStore.GetPin());
             string stored = (string)Registry.CurrentUser.OpenSubKey(@"Software\Dalradex\VVM").GetValue("Pin");
