@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Dalradex.WindowsMobile.Controls;
@@ -15,12 +16,15 @@ namespace Tests
         public void SliderStepsWithArrowAndPageKeys()
         {
             Slider slider = new Slider { Maximum = 10, SmallChange = 1, LargeChange = 5 };
-            using (Host(slider))
+            using (Form form = Host(slider))
             {
+                form.Controls.Add(new Button { Top = 50 }); // where the form would move the focus
                 List<double> changes = new List<double>();
                 slider.ValueChanged += (s, v) => changes.Add(v);
-                foreach (Keys key in new[] { Keys.Right, Keys.PageUp, Keys.PageUp, Keys.Left, Keys.PageDown, Keys.Down, Keys.Up })
-                    Call(slider, "OnKeyDown", new KeyEventArgs(key));
+                Cursor.Position = slider.PointToScreen(new Point(5, 5)); // keys go to the window under it
+                slider.Focus();
+                PressKeys("Right", "Prior", "Prior", "Left", "Next", "Down", "Up");
+                RunFormUntil(form, () => changes.Count == 7);
                 Assert.Equal(new double[] { 1, 6, 10, 9, 4, 3, 4 }, changes);
                 Assert.Equal(4, slider.Value);
             }
@@ -29,28 +33,27 @@ namespace Tests
         [Fact]
         public void SliderFollowsADragWithinItsRange()
         {
-            Slider slider = new Slider { Width = 123 };
-            using (Host(slider))
+            Slider slider = new Slider { Width = 123, Maximum = 10 };
+            Slider vertical = new Slider { Orientation = Orientation.Vertical, Location = new Point(200, 20) };
+            using (Form form = Host(slider))
             {
-                int changes = 0, scrolls = 0;
-                slider.ValueChanged += (s, v) => changes++;
+                form.Controls.Add(vertical);
+                int scrolls = 0;
                 slider.Scroll += (s, e) => scrolls++;
-                Call(slider, "OnMouseDown", Mouse(60, 5));
-                for (int x = -20; x <= slider.Width + 20; x += 5)
-                {
-                    Call(slider, "OnMouseMove", Mouse(x, 5));
-                    Assert.InRange(slider.Value, 0, 100);
-                }
-                Assert.Equal(100, slider.Value);
-                Call(slider, "OnMouseMove", Mouse(slider.Width / 2, 5));
-                Assert.InRange(slider.Value, 40, 60);
-                slider.Value = 5; // ignored while the finger is down
-                Assert.InRange(slider.Value, 40, 60);
-                Call(slider, "OnMouseMove", Mouse(-20, 5));
-                Assert.Equal(0, slider.Value);
-                Call(slider, "OnMouseUp", Mouse(-20, 5));
+                Drag(slider, Line(20, 5, slider.Width / 2, 5, 4));
+                Assert.Equal(5, slider.Value);
                 Assert.Equal(1, scrolls);
-                Assert.True(changes > 30);
+                Drag(slider, new Point(60, 5), new Point(500, 5));
+                Assert.Equal(10, slider.Value);
+                Drag(slider, new Point(60, 5), new Point(-20, 5));
+                Assert.Equal(0, slider.Value);
+
+                // Dragged up past its top, the value passes no row above its Maximum.
+                List<double> values = new List<double>();
+                vertical.ValueChanged += (s, v) => values.Add(v);
+                Drag(vertical, Line(5, 100, 5, -20, 12));
+                Assert.Equal(100, values.Max());
+                Assert.Equal(100, vertical.Value);
             }
         }
 

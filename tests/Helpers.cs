@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -55,28 +56,30 @@ namespace Tests
             return bitmap;
         }
 
-        /// <summary>A press and release at one point, as a finger's tap.</summary>
+        /// <summary>A press and release at one point of the control, as a finger's tap.</summary>
         public static void Tap(Control control, int x, int y)
         {
-            Call(control, "OnMouseDown", Mouse(x, y));
-            Call(control, "OnMouseUp", Mouse(x, y));
+            Drag(control, new Point(x, y));
         }
 
         /// <summary>
-        /// A press, moves through the points and a release, through the control's own handlers.
-        /// The pointer, which the gesture code reads, moves alike but off the form, so that
-        /// Windows Forms adds no hover moves that no touch screen has.
+        /// A press at the first point of the control, moves through the others and a release at
+        /// the last, made with the display's pointer, so that they reach the control as a user's
+        /// do. The points are taken from where the control stands at the press.
         /// </summary>
         public static void Drag(Control control, params Point[] points)
         {
-            for (int i = 0; i < points.Length; i++)
+            Point origin = control.PointToScreen(Point.Empty);
+            for (int i = 0; i <= points.Length; i++)
             {
-                Cursor.Position = new Point(320 + points[i].X, points[i].Y);
+                Point point = points[Math.Min(i, points.Length - 1)];
+                XTestFakeMotionEvent(Display, -1, origin.X + point.X, origin.Y + point.Y, IntPtr.Zero);
+                if (i == 0 || i == points.Length)
+                    XTestFakeButtonEvent(Display, 1, i == 0, IntPtr.Zero);
+                XSync(Display, false);
                 Thread.Sleep(15);
-                Call(control, i == 0 ? "OnMouseDown" : "OnMouseMove", Mouse(points[i].X, points[i].Y));
+                Application.DoEvents();
             }
-            Point last = points[points.Length - 1];
-            Call(control, "OnMouseUp", Mouse(last.X, last.Y));
         }
 
         public static Point[] Line(int x1, int y1, int x2, int y2, int steps)
@@ -87,6 +90,32 @@ namespace Tests
             return points;
         }
 
+        static IntPtr display;
+        static IntPtr Display { get { return display == IntPtr.Zero ? display = XOpenDisplay(IntPtr.Zero) : display; } }
+
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] static extern IntPtr XStringToKeysym(string name);
+        [DllImport("libX11.so.6")] static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+        [DllImport("libX11.so.6")] static extern int XSync(IntPtr display, bool discard);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool press, IntPtr delay);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, IntPtr delay);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, IntPtr delay);
+
+        /// <summary>
+        /// Presses and releases keys (X key names, such as "Right" or "Prior") on the display's
+        /// keyboard, so that they reach the focused control through the form's key handling.
+        /// </summary>
+        public static void PressKeys(params string[] keys)
+        {
+            foreach (string key in keys)
+            {
+                byte code = XKeysymToKeycode(Display, XStringToKeysym(key));
+                XTestFakeKeyEvent(Display, code, true, IntPtr.Zero);
+                XTestFakeKeyEvent(Display, code, false, IntPtr.Zero);
+            }
+            XSync(Display, false);
+        }
+
         /// <summary>Runs the message loop until the condition holds, for at most five seconds.</summary>
         public static bool RunUntil(Func<bool> done)
         {
@@ -95,6 +124,28 @@ namespace Tests
             {
                 Application.DoEvents();
                 Thread.Sleep(5);
+            }
+            return done();
+        }
+
+        /// <summary>
+        /// Runs the form in the program's message loop, which hands keys to the form's key handling
+        /// (Application.DoEvents does not), until the condition holds, for at most five seconds.
+        /// </summary>
+        public static bool RunFormUntil(Form form, Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 10, Enabled = true })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    if (done() || watch.ElapsedMilliseconds > 5000)
+                    {
+                        timer.Stop();
+                        form.Close();
+                    }
+                };
+                Application.Run(form);
             }
             return done();
         }

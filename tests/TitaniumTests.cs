@@ -202,7 +202,8 @@ namespace Tests
                 Assert.True(RunUntil(() => !(bool)((Timer)Field(panel, "timer")).Enabled));
                 Assert.True(panel.Top <= 0 && panel.Bottom >= 200);
 
-                Drag(panel, Line(10, 10, 10, 70, 3));
+                int shown = -panel.Top; // the first of the panel's rows that the form shows
+                Drag(panel, Line(10, shown + 10, 10, shown + 70, 3));
                 Assert.True(RunUntil(() => !(bool)((Timer)Field(panel, "timer")).Enabled));
                 Assert.Equal(0, panel.Top);
             }

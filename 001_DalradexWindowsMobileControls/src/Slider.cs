@@ -811,6 +811,14 @@ namespace Dalradex.WindowsMobile.Controls
             base.OnClick(e);
         }
 
+        /// <summary>
+        /// The arrow keys step the value, so the form must not take them to move the focus.
+        /// </summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            return keyData == Keys.Left || keyData == Keys.Right || keyData == Keys.Up || keyData == Keys.Down || base.IsInputKey(keyData);
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             // Arrow keys map to small steps, with Up and Right increasing the value. Page keys map
