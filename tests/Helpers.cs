@@ -56,6 +56,17 @@ namespace Tests
             return bitmap;
         }
 
+        /// <summary>The colour that the display shows at a point of the control.</summary>
+        public static int ScreenPixel(Control control, int x, int y)
+        {
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.CopyFromScreen(control.PointToScreen(new Point(x, y)), Point.Empty, new Size(1, 1));
+                return bitmap.GetPixel(0, 0).ToArgb();
+            }
+        }
+
         /// <summary>A press and release at one point of the control, as a finger's tap.</summary>
         public static void Tap(Control control, int x, int y)
         {

@@ -98,21 +98,22 @@ namespace Tests
         public void TiListDrawsItsGlassOverTheItems()
         {
             TiList list = List(out _);
-            list.GlassHead = new GlassFile(SkinFile(Color.Red, 240, 20));
-            list.GlassFoot = new GlassFile(SkinFile(Color.Lime, 240, 20));
+            list.GlassHead = new GlassFile(SkinFile(Color.Red, 50, 20));
+            list.GlassFoot = new GlassFile(SkinFile(Color.Lime, 50, 20));
             using (Host(list))
             using (Bitmap bitmap = Paint(list))
             {
-                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(100, 10).ToArgb());
-                Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(100, 190).ToArgb());
+                // The skins are scaled across the list's width.
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(200, 10).ToArgb());
+                Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(200, 190).ToArgb());
                 Assert.NotEqual(Color.Red.ToArgb(), bitmap.GetPixel(100, 100).ToArgb());
             }
         }
 
-        static TiGallery Gallery(out List<int> selections)
+        static TiGallery Gallery(out List<int> selections, int width = 250)
         {
-            TiGallery gallery = new TiGallery { Bounds = new Rectangle(0, 0, 240, 60) };
-            gallery.SetListAdapter(new StringAdapter(Items(10), 80, StringAdapter.ControlOrientation.Horizontal));
+            TiGallery gallery = new TiGallery { Bounds = new Rectangle(0, 0, width, 60) };
+            gallery.SetListAdapter(new StringAdapter(Items(10), 100, StringAdapter.ControlOrientation.Horizontal));
             List<int> seen = selections = new List<int>();
             gallery.SelectedIndexChanged += (s, e) => seen.Add(e.Index);
             return gallery;
@@ -128,15 +129,35 @@ namespace Tests
         public void TiGalleryTapSelectsAndCentresTheItem()
         {
             TiGallery gallery = Gallery(out List<int> selections);
-            using (Host(gallery))
+            using (Host(gallery, 250))
             {
-                Tap(gallery, 200, 30);
+                Tap(gallery, 220, 30); // item 2, right of the item nearest the centre
                 Application.DoEvents();
                 Assert.Equal(2, Centred(gallery));
-                Tap(gallery, 200, 30);
+                Tap(gallery, 220, 30);
                 Application.DoEvents();
                 Assert.Equal(3, Centred(gallery));
                 Assert.Equal(new[] { 2, 3 }, selections);
+            }
+        }
+
+        [Fact]
+        public void TiGalleryTapOnAnEdgeOfThePaintedItemsSelectsNothing()
+        {
+            TiGallery gallery = Gallery(out List<int> selections, 300);
+            using (Host(gallery, 300))
+            {
+                for (int item = 2; item <= 7; item++)
+                    Tap(gallery, 250, 30); // centres the item right of the centre
+                Assert.Equal(7, Centred(gallery));
+                // A slow drag whose steps leave item 7 last painted at 151..251, then off the view.
+                Drag(gallery, new Point(20, 30), new Point(70, 30), new Point(71, 30), new Point(220, 30),
+                    new Point(221, 30), new Point(222, 30), new Point(223, 30), new Point(224, 30));
+                Assert.True(RunUntil(() => Stopped(gallery)));
+                Application.DoEvents();
+                Assert.Equal(5, Centred(gallery)); // items 4, 5 and 6 are painted
+                Tap(gallery, 200, 30); // on the edge of 5 and 6
+                Assert.Equal(-1, selections.Last());
             }
         }
 
@@ -170,23 +191,22 @@ namespace Tests
             list.SelectedIndexChanged += (s, e) => selections.Add(e.Index);
             using (Host(list))
             {
-                Call(list, "OnMouseDown", Mouse(10, 30));
-                Call(list, "OnClick", EventArgs.Empty);
-                using (Bitmap bitmap = Paint(list))
-                    Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(230, 30).ToArgb());
+                Tap(list, 10, 30);
+                Application.DoEvents();
+                Assert.Equal(Color.Red.ToArgb(), ScreenPixel(list, 230, 30)); // shown without another repaint
 
-                Call(list, "OnMouseDown", Mouse(10, 90));
-                Call(list, "OnMouseMove", Mouse(10, 10));
-                Assert.Equal(-80, (int)Field(list, "yOffset"));
-                Call(list, "OnMouseMove", Mouse(10, -900));
-                Assert.Equal(-300, (int)Field(list, "yOffset"));
-                Call(list, "OnMouseMove", Mouse(10, 900));
+                for (int i = 0; i < 5; i++)
+                    Drag(list, Line(10, 90, 10, 10, 4));
+                Assert.True(RunUntil(() => !((Timer)Field(list, "timer")).Enabled));
+                Assert.Equal(-300, (int)Field(list, "yOffset")); // its last item at the bottom
+                for (int i = 0; i < 5; i++)
+                    Drag(list, Line(10, 10, 10, 90, 4));
+                Assert.True(RunUntil(() => !((Timer)Field(list, "timer")).Enabled));
                 Assert.Equal(0, (int)Field(list, "yOffset"));
 
                 list.SelectedIndex = 15;
                 list.EnsureVisible();
-                Call(list, "OnMouseDown", Mouse(10, 70));
-                Call(list, "OnClick", EventArgs.Empty);
+                Tap(list, 10, 70);
                 Assert.Equal(new[] { 1, 15, 14 }, selections);
             }
         }
@@ -206,6 +226,34 @@ namespace Tests
                 Drag(panel, Line(10, shown + 10, 10, shown + 70, 3));
                 Assert.True(RunUntil(() => !(bool)((Timer)Field(panel, "timer")).Enabled));
                 Assert.Equal(0, panel.Top);
+            }
+        }
+
+        [Fact]
+        public void AReleaseAfterFewerThanThreeMovesFlicksNothing()
+        {
+            TiList list = List(out List<int> selections);
+            TiGallery gallery = Gallery(out _);
+            gallery.Top = 200;
+            TiFliqControl panel = new TiFliqControl { Bounds = new Rectangle(0, 0, 240, 300), TravelHorizontal = false };
+            Panel window = new Panel { Bounds = new Rectangle(0, 260, 240, 60) };
+            window.Controls.Add(panel);
+            using (Form form = Host(list, 250, 320))
+            {
+                form.Controls.AddRange(new Control[] { gallery, window });
+                int moves = 0;
+                panel.LocationChanged += (s, e) => moves++;
+
+                Drag(list, new Point(10, 10), new Point(10, 70));
+                Drag(gallery, new Point(100, 30), new Point(130, 30));
+                Tap(panel, 10, 10);
+                Assert.True(RunUntil(() => Stopped(list) && Stopped(gallery) && !((Timer)Field(panel, "timer")).Enabled));
+                Application.DoEvents();
+
+                Tap(list, 10, 5);
+                Assert.Equal(0, selections.Last()); // the list still shows its first item
+                Assert.Equal(1, Centred(gallery)); // the item nearest the centre, as before
+                Assert.Equal(0, moves);
             }
         }
 

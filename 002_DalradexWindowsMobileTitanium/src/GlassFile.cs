@@ -25,7 +25,7 @@ namespace Dalradex.WindowsMobile.Titanium
         /// </summary>
         public void Render(Graphics gpx, Rectangle rect)
         {
-            gpx.DrawImage(this.image, rect, 0, 0, this.image.Width, this.image.Height, GraphicsUnit.Pixel);
+            gpx.DrawImage(this.image, rect);
         }
 
         public void Dispose()

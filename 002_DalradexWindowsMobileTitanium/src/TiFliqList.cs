@@ -168,6 +168,7 @@ namespace Dalradex.WindowsMobile.Titanium
                     this.selectedIndex = value;
                     this.OnSelectedIndexChanged();
                 }
+                this.Invalidate();
                 base.OnClick(e);
             }
             else

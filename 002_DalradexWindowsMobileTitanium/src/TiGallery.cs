@@ -167,12 +167,11 @@ namespace Dalradex.WindowsMobile.Titanium
         {
             base.OnMouseUp(e);
 
-            // Centres the nearest item first, then updates the selection from the tapped position
-            // and centres the tapped item.
+            // Updates the selection from the tapped position and centres the tapped item, or the
+            // nearest item when the tap is beside the items.
             if (mousepath.IsClick)
             {
                 state = ActionState.Stopped;
-                Snap();
                 int index = GetIndex(e.X);
                 if (index != selectedIndex)
                 {
@@ -182,6 +181,8 @@ namespace Dalradex.WindowsMobile.Titanium
                 state = ActionState.Stopped;
                 if (index >= 0)
                     Snap(index);
+                else
+                    Snap();
                 base.OnClick(e);
                
             }
@@ -220,12 +221,12 @@ namespace Dalradex.WindowsMobile.Titanium
         #region Layout
 
         /// <summary>
-        /// Tests only items from first on, with strict bounds, so a tap exactly on an edge returns
-        /// -1.
+        /// Tests only the painted items, from first to last, with strict bounds, so a tap exactly
+        /// on an edge returns -1.
         /// </summary>
         public int GetIndex(int mouseX)
         {
-            for (int i = first; i < itemzones.Length; i++)
+            for (int i = first; i <= last; i++)
             {
                 if (mouseX > itemzones[i].Left && mouseX < itemzones[i].Right)
                     return i;

@@ -25,7 +25,8 @@ namespace TitaniumExample
             gallery.SetListAdapter(new StringAdapter(days, 100, StringAdapter.ControlOrientation.Horizontal));
             TiLabel label = new TiLabel { Bounds = new Rectangle(170, 80, 300, 20), Text = "Tap or flick a list", BackColor = Color.WhiteSmoke };
             list.SelectedIndexChanged += (s, e) => label.Text = "List: " + days[e.Index];
-            gallery.SelectedIndexChanged += (s, e) => label.Text = "Gallery: " + days[e.Index];
+            // A tap beside the gallery's items deselects: the index is then -1.
+            gallery.SelectedIndexChanged += (s, e) => label.Text = "Gallery: " + (e.Index < 0 ? "no day" : days[e.Index]);
             TiPictureBox picture = new TiPictureBox { Bounds = new Rectangle(170, 110, 60, 100), Glass = new GlassFile(skin) };
 
             Panel window = new Panel { Bounds = new Rectangle(240, 110, 230, 100) };

@@ -47,16 +47,15 @@ namespace Dalradex.WindowsMobile.Titanium.Utility
         public float CalculateYSpeed(long ticks)
         {
             // Scales the stored Y change to the given span: e.g. YSpeed 30 over Ticks 10, asked
-            // for 5 ticks, gives 15. Float division, so zero Ticks yields infinity or NaN, not an
-            // exception.
-            return (YSpeed * ticks) / Ticks;
+            // for 5 ticks, gives 15. A vector of zero Ticks has no speed.
+            return Ticks == 0 ? 0 : (YSpeed * ticks) / Ticks;
         }
         /// <summary>
         /// Takes int ticks, unlike the long overload for Y.
         /// </summary>
         public float CalculateXSpeed(int ticks)
         {
-            return (XSpeed * ticks) / Ticks;
+            return Ticks == 0 ? 0 : (XSpeed * ticks) / Ticks;
         }
 
         public override string ToString()
