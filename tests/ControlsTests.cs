@@ -129,23 +129,28 @@ namespace Tests
             {
                 double travel = slider.Width - slider.SliderImage.Width;
                 List<double> moves = new List<double>(), slides = new List<double>();
-                slider.PositionChanged += (s, e) => moves.Add(e.Position);
+                double afterSet = -1;
+                slider.PositionChanged += (s, e) =>
+                {
+                    moves.Add(e.Position);
+                    if (moves.Count == 1)
+                    {
+                        slider.Position = 1; // ignored while dragging
+                        afterSet = slider.Position;
+                    }
+                };
                 slider.Slide += (s, e) => slides.Add(e.Position);
 
-                Call(slider, "OnMouseDown", Mouse(0, 15));
-                Call(slider, "OnMouseMove", Mouse(100, 15));
-                Assert.Equal((100 - slider.SliderImage.Width / 2) * 10 / travel, slider.Position, 6);
-                slider.Position = 1; // ignored while dragging
-                Call(slider, "OnMouseMove", Mouse(500, 15));
-                Assert.Equal(10, slider.Position);
-                Call(slider, "OnMouseMove", Mouse(-50, 15));
-                Call(slider, "OnMouseUp", Mouse(-50, 15));
-                Assert.Equal(3, moves.Count);
+                Drag(slider, new Point(0, 15), new Point(100, 15), new Point(500, 15), new Point(-50, 15));
+                Assert.Equal((100 - slider.SliderImage.Width / 2) * 10 / travel, moves[0], 6);
+                Assert.Equal(moves[0], afterSet);
+                Assert.Equal(new double[] { 10, 0 }, moves.Skip(1).Distinct());
                 Assert.Equal(new double[] { 0 }, slides);
 
+                int count = moves.Count;
                 slider.Position = 2.5;
                 Assert.Equal((int)(travel * 0.25) * 10 / travel, slider.Position, 6);
-                Assert.Equal(4, moves.Count);
+                Assert.Equal(count + 1, moves.Count);
 
                 using (Bitmap bitmap = Paint(slider))
                 {

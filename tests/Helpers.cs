@@ -16,6 +16,24 @@ namespace Tests
 {
     static class Helpers
     {
+        /// <summary>What a control threw in the message loop, which hands it to ThreadException.</summary>
+        static Exception thrown;
+
+        static Helpers()
+        {
+            Application.ThreadException += (s, e) => thrown = thrown ?? e.Exception;
+        }
+
+        /// <summary>Runs the message loop once, and throws what a control threw there.</summary>
+        public static void DoEvents()
+        {
+            Application.DoEvents();
+            Exception exception = thrown;
+            thrown = null;
+            if (exception != null)
+                throw new TargetInvocationException(exception);
+        }
+
         /// <summary>Calls a control's own handler, such as OnMouseDown, as Windows Forms does.</summary>
         public static object Call(object target, string method, params object[] args)
         {
@@ -33,11 +51,6 @@ namespace Tests
             throw new MissingFieldException(name);
         }
 
-        public static MouseEventArgs Mouse(int x, int y)
-        {
-            return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
-        }
-
         /// <summary>Shows a form holding the control and returns the form.</summary>
         public static Form Host(Control control, int width = 240, int height = 268)
         {
@@ -45,7 +58,7 @@ namespace Tests
             form.Controls.Add(control);
             form.Show();
             form.Refresh();
-            Application.DoEvents();
+            DoEvents();
             return form;
         }
 
@@ -80,16 +93,27 @@ namespace Tests
         /// </summary>
         public static void Drag(Control control, params Point[] points)
         {
+            Pointer(control, true, points);
+        }
+
+        /// <summary>The display's pointer moved through points of the control, with no press.</summary>
+        public static void Hover(Control control, params Point[] points)
+        {
+            Pointer(control, false, points);
+        }
+
+        static void Pointer(Control control, bool press, Point[] points)
+        {
             Point origin = control.PointToScreen(Point.Empty);
             for (int i = 0; i <= points.Length; i++)
             {
                 Point point = points[Math.Min(i, points.Length - 1)];
                 XTestFakeMotionEvent(Display, -1, origin.X + point.X, origin.Y + point.Y, IntPtr.Zero);
-                if (i == 0 || i == points.Length)
+                if (press && (i == 0 || i == points.Length))
                     XTestFakeButtonEvent(Display, 1, i == 0, IntPtr.Zero);
                 XSync(Display, false);
                 Thread.Sleep(15);
-                Application.DoEvents();
+                DoEvents();
             }
         }
 
@@ -133,7 +157,7 @@ namespace Tests
             Stopwatch watch = Stopwatch.StartNew();
             while (!done() && watch.ElapsedMilliseconds < 5000)
             {
-                Application.DoEvents();
+                DoEvents();
                 Thread.Sleep(5);
             }
             return done();
@@ -158,6 +182,7 @@ namespace Tests
                 };
                 Application.Run(form);
             }
+            DoEvents();
             return done();
         }
 

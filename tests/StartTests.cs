@@ -38,7 +38,7 @@ namespace Tests
                 using (Start start = new Start())
                 {
                     start.Show();
-                    Application.DoEvents();
+                    DoEvents();
                     TiList list = (TiList)start.Controls[0];
                     string[] lines = (string[])Field(Field(list, "adapter"), "list");
                     Assert.StartsWith("(555) 000-1111  Today, ", Assert.Single(lines));

@@ -61,7 +61,7 @@ namespace Tests
 
                 // Pulled down past the top, the list glides on, then springs back to its first item.
                 list.EnsureVisible(0);
-                Application.DoEvents();
+                DoEvents();
                 Drag(list, Line(10, 10, 10, 60, 5));
                 int released = (int)Field(list, "yTop"), furthest = released;
                 Assert.True(RunUntil(() => { furthest = Math.Max(furthest, (int)Field(list, "yTop")); return Stopped(list); }));
@@ -132,10 +132,10 @@ namespace Tests
             using (Host(gallery, 250))
             {
                 Tap(gallery, 220, 30); // item 2, right of the item nearest the centre
-                Application.DoEvents();
+                DoEvents();
                 Assert.Equal(2, Centred(gallery));
                 Tap(gallery, 220, 30);
-                Application.DoEvents();
+                DoEvents();
                 Assert.Equal(3, Centred(gallery));
                 Assert.Equal(new[] { 2, 3 }, selections);
             }
@@ -154,7 +154,7 @@ namespace Tests
                 Drag(gallery, new Point(20, 30), new Point(70, 30), new Point(71, 30), new Point(220, 30),
                     new Point(221, 30), new Point(222, 30), new Point(223, 30), new Point(224, 30));
                 Assert.True(RunUntil(() => Stopped(gallery)));
-                Application.DoEvents();
+                DoEvents();
                 Assert.Equal(5, Centred(gallery)); // items 4, 5 and 6 are painted
                 Tap(gallery, 200, 30); // on the edge of 5 and 6
                 Assert.Equal(-1, selections.Last());
@@ -169,7 +169,7 @@ namespace Tests
             {
                 Drag(gallery, Line(230, 30, 60, 30, 5));
                 Assert.True(RunUntil(() => Stopped(gallery)));
-                Application.DoEvents();
+                DoEvents();
                 Assert.True(gallery.SelectedIndex > 2);
                 Assert.Equal(gallery.SelectedIndex, Centred(gallery));
                 Assert.Equal(new[] { gallery.SelectedIndex }, selections);
@@ -192,7 +192,7 @@ namespace Tests
             using (Host(list))
             {
                 Tap(list, 10, 30);
-                Application.DoEvents();
+                DoEvents();
                 Assert.Equal(Color.Red.ToArgb(), ScreenPixel(list, 230, 30)); // shown without another repaint
 
                 for (int i = 0; i < 5; i++)
@@ -248,7 +248,7 @@ namespace Tests
                 Drag(gallery, new Point(100, 30), new Point(130, 30));
                 Tap(panel, 10, 10);
                 Assert.True(RunUntil(() => Stopped(list) && Stopped(gallery) && !((Timer)Field(panel, "timer")).Enabled));
-                Application.DoEvents();
+                DoEvents();
 
                 Tap(list, 10, 5);
                 Assert.Equal(0, selections.Last()); // the list still shows its first item
@@ -260,19 +260,18 @@ namespace Tests
         [Fact]
         public void TouchControlsIgnoreAMouseMovingWithoutAPress()
         {
-            MouseEventArgs hover = new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0);
             TiGallery gallery = Gallery(out _);
             TiFliqList<string> list = new TiFliqList<string> { Bounds = new Rectangle(0, 60, 240, 100), ItemList = Items(20).ToList() };
             TiFliqControl panel = new TiFliqControl { Bounds = new Rectangle(0, 160, 400, 600) };
             using (Form form = Host(gallery))
             {
                 form.Controls.AddRange(new Control[] { list, panel });
-                Call(gallery, "OnMouseMove", hover);
+                Hover(gallery, Line(10, 10, 200, 10, 4));
                 Assert.Equal(0, (int)Field(gallery, "xLeft"));
                 Tap(list, 10, 90);
-                Call(list, "OnMouseMove", hover);
+                Hover(list, Line(10, 90, 10, 10, 4));
                 Assert.Equal(0, (int)Field(list, "yOffset"));
-                Call(panel, "OnMouseMove", hover);
+                Hover(panel, Line(10, 10, 10, 90, 4));
                 Assert.Equal(160, panel.Top);
             }
         }
@@ -284,7 +283,7 @@ namespace Tests
             {
                 form.Show();
                 Call(form, "OnActivated", EventArgs.Empty); // snaps the screen through coredll
-                Application.DoEvents();
+                DoEvents();
                 Assert.Equal(Color.FromArgb(128, 128, 128).ToArgb(), Pixel(form));
                 form.BackColor = Color.Red;
                 Assert.Equal(Color.Red.ToArgb(), Pixel(form));
@@ -317,10 +316,10 @@ namespace Tests
                     g.Clear(Color.Blue);
                 form.SetBackGroundImage(portrait, landscape);
                 form.Show();
-                Application.DoEvents();
+                DoEvents();
                 Assert.Equal(Color.Red.ToArgb(), Pixel(form));
                 form.ClientSize = new Size(300, 200);
-                Application.DoEvents();
+                DoEvents();
                 Assert.Equal(Color.Blue.ToArgb(), Pixel(form));
             }
         }
@@ -437,7 +436,7 @@ namespace Tests
                 TiLabel through = new TiLabel { Bounds = new Rectangle(0, 0, 50, 20), BackColor = Color.WhiteSmoke };
                 glass.Controls.Add(through);
                 glass.Show();
-                Application.DoEvents();
+                DoEvents();
                 Pixel(glass);
                 Assert.Equal(Color.Lime.ToArgb(), Pixel(through));
             }

@@ -217,7 +217,7 @@ namespace Tests
             using (Login login = new Login())
             {
                 login.Show();
-                Application.DoEvents();
+                DoEvents();
                 Assert.Equal("Visual VM", login.Text);
                 Assert.Equal("(555) 123-4567", ((Label)Field(login, "lblPhone")).Text);
                 Assert.Equal("Password:", ((Label)Field(login, "lblPin")).Text);
