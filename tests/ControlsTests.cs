@@ -24,7 +24,7 @@ namespace Tests
                 Cursor.Position = slider.PointToScreen(new Point(5, 5)); // keys go to the window under it
                 slider.Focus();
                 PressKeys("Right", "Prior", "Prior", "Left", "Next", "Down", "Up");
-                RunFormUntil(form, () => changes.Count == 7);
+                RunUntil(() => changes.Count == 7, form);
                 Assert.Equal(new double[] { 1, 6, 10, 9, 4, 3, 4 }, changes);
                 Assert.Equal(4, slider.Value);
             }
@@ -129,21 +129,19 @@ namespace Tests
             {
                 double travel = slider.Width - slider.SliderImage.Width;
                 List<double> moves = new List<double>(), slides = new List<double>();
-                double afterSet = -1;
                 slider.PositionChanged += (s, e) =>
                 {
                     moves.Add(e.Position);
                     if (moves.Count == 1)
                     {
                         slider.Position = 1; // ignored while dragging
-                        afterSet = slider.Position;
+                        Assert.Equal(e.Position, slider.Position);
                     }
                 };
                 slider.Slide += (s, e) => slides.Add(e.Position);
 
                 Drag(slider, new Point(0, 15), new Point(100, 15), new Point(500, 15), new Point(-50, 15));
                 Assert.Equal((100 - slider.SliderImage.Width / 2) * 10 / travel, moves[0], 6);
-                Assert.Equal(moves[0], afterSet);
                 Assert.Equal(new double[] { 10, 0 }, moves.Skip(1).Distinct());
                 Assert.Equal(new double[] { 0 }, slides);
 

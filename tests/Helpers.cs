@@ -34,7 +34,7 @@ namespace Tests
                 throw new TargetInvocationException(exception);
         }
 
-        /// <summary>Calls a control's own handler, such as OnMouseDown, as Windows Forms does.</summary>
+        /// <summary>Calls a protected method, such as a form's OnActivated.</summary>
         public static object Call(object target, string method, params object[] args)
         {
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
@@ -151,10 +151,21 @@ namespace Tests
             XSync(Display, false);
         }
 
-        /// <summary>Runs the message loop until the condition holds, for at most five seconds.</summary>
-        public static bool RunUntil(Func<bool> done)
+        /// <summary>
+        /// Runs the message loop until the condition holds, for at most five seconds. Given a form,
+        /// it runs the program's own loop, which hands keys to the form's key handling (DoEvents
+        /// does not), and closes the form.
+        /// </summary>
+        public static bool RunUntil(Func<bool> done, Form form = null)
         {
             Stopwatch watch = Stopwatch.StartNew();
+            if (form != null)
+                using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 10, Enabled = true })
+                {
+                    timer.Tick += (s, e) => { if (done() || watch.ElapsedMilliseconds > 5000) form.Close(); };
+                    Application.Run(form);
+                    DoEvents();
+                }
             while (!done() && watch.ElapsedMilliseconds < 5000)
             {
                 DoEvents();
@@ -163,27 +174,28 @@ namespace Tests
             return done();
         }
 
-        /// <summary>
-        /// Runs the form in the program's message loop, which hands keys to the form's key handling
-        /// (Application.DoEvents does not), until the condition holds, for at most five seconds.
-        /// </summary>
-        public static bool RunFormUntil(Form form, Func<bool> done)
+        [DllImport("libc")] static extern int dup(int fd);
+        [DllImport("libc")] static extern int dup2(int fd, int fd2);
+        [DllImport("libc")] static extern int open(string path, int flags);
+        [DllImport("libc")] static extern int close(int fd);
+
+        /// <summary>What the device stand-in writes on standard error while the action runs.</summary>
+        public static string DeviceOutput(Action action)
         {
-            Stopwatch watch = Stopwatch.StartNew();
-            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 10, Enabled = true })
+            string path = Path.GetTempFileName();
+            int saved = dup(2), file = open(path, 1); // O_WRONLY
+            dup2(file, 2);
+            close(file);
+            try
             {
-                timer.Tick += (s, e) =>
-                {
-                    if (done() || watch.ElapsedMilliseconds > 5000)
-                    {
-                        timer.Stop();
-                        form.Close();
-                    }
-                };
-                Application.Run(form);
+                action();
             }
-            DoEvents();
-            return done();
+            finally
+            {
+                dup2(saved, 2);
+                close(saved);
+            }
+            return File.ReadAllText(path);
         }
 
         /// <summary>A skin file of one colour.</summary>

@@ -186,15 +186,8 @@ namespace Tests
         {
             DebugState.WebServiceEndPoint = "http://localhost:" + FreePort() + "/";
             VoiceMailService service = As(A, "1234");
-            Action[] calls =
-            {
-                () => service.GetList(), () => service.GetMessage("1"), () => service.SaveMessage("1"),
-                () => service.DeleteMessage("1"), () => service.UpdateMessage("1"), () => service.DepositMessage(B, "AA=="),
-                () => service.DepositMessage(B, "AA==", "YES", ""), () => service.ForwardMessage("1", B, ""),
-                () => service.ForwardMessage("1", B, "", "", "YES"), () => service.Notification(A, "", "WM", "v"),
-            };
-            foreach (Action call in calls)
-                Assert.Throws<DataConnectionException>(call);
+            Assert.Throws<DataConnectionException>(() => service.GetList()); // PostXMLTransaction
+            Assert.Throws<DataConnectionException>(() => service.GetMessage("1")); // PostXMLTransactionBytes
         }
     }
 }

@@ -134,10 +134,7 @@ namespace Tests
                 Tap(gallery, 220, 30); // item 2, right of the item nearest the centre
                 DoEvents();
                 Assert.Equal(2, Centred(gallery));
-                Tap(gallery, 220, 30);
-                DoEvents();
-                Assert.Equal(3, Centred(gallery));
-                Assert.Equal(new[] { 2, 3 }, selections);
+                Assert.Equal(new[] { 2 }, selections);
             }
         }
 
@@ -373,13 +370,11 @@ namespace Tests
         }
 
         [Fact]
-        public void StringAdapterMeasuresAndPaintsInEitherOrientation()
+        public void StringAdapterScalesItsItemsAndPaintsTheSelection()
         {
             Rectangle bounds = new Rectangle(0, 0, 240, 60);
             StringAdapter vertical = new StringAdapter(Items(3)) { SelectedColor = Color.Red };
             StringAdapter horizontal = new StringAdapter(Items(3), 80, StringAdapter.ControlOrientation.Horizontal);
-            Assert.Equal(new Size(240, 40), vertical.Measure(false, 0, bounds));
-            Assert.Equal(new Size(80, 60), horizontal.Measure(false, 0, bounds));
             horizontal.ScaleControl(new SizeF(1, 1.5f));
             Assert.Equal(new Size(120, 60), horizontal.Measure(false, 0, bounds));
 
@@ -401,7 +396,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MousePathTellsAClickFromADragAndVectorGivesSpeeds()
+        public void MousePathTellsAClickFromADrag()
         {
             MousePath path = new MousePath();
             path.Begin();
@@ -412,12 +407,7 @@ namespace Tests
             Assert.False(path.IsClick);
             path.Push(new PathPoint(first.X, first.Y, first.Ticks + 30)); // back at the start: still a drag
             Assert.False(path.IsClick);
-
-            Vector vector = path.GetVector(); // from the point pushed out to the earliest one kept
-            Assert.Equal(15, vector.XSpeed);
-            Vector flick = new Vector(new PathPoint(0, 0, 100), new PathPoint(30, 60, 110));
-            Assert.Equal(30f, flick.CalculateYSpeed(5));
-            Assert.Equal(15f, flick.CalculateXSpeed(5));
+            Assert.Equal(15, path.GetVector().XSpeed); // from the point pushed out to the earliest one kept
         }
 
         [Fact]

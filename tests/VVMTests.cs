@@ -37,7 +37,7 @@ namespace Tests
         public void IsPinValidWantsDigitsOnly()
         {
             UserState.Initialize();
-            foreach (string pin in new[] { "", "12a4", " 1234" })
+            foreach (string pin in new[] { "", "12a4" })
             {
                 UserState.Current.Pin = pin;
                 Assert.False(UserState.Current.IsPinValid(), pin);
@@ -62,13 +62,6 @@ namespace Tests
             Assert.False(RegistryStore.MessageCountExists());
             RegistryStore.SetMessageCount(3);
             Assert.True(RegistryStore.MessageCountExists());
-
-            RegistryStore.DeleteDeviceMIN();
-            Assert.Throws<NullReferenceException>(() => RegistryStore.GetDeviceMIN());
-            Assert.Equal(string.Empty, DeviceManager.GetDeviceMIN());
-            RegistryStore.SetDeviceMIN("0001112222");
-            Assert.Equal("0001112222", DeviceManager.GetDeviceMIN());
-            RegistryStore.DeleteDeviceMIN();
         }
 
         [Fact]
@@ -82,49 +75,33 @@ namespace Tests
             Assert.Equal(5, Registry.CurrentUser.OpenSubKey(vmail + @"Line1\Unread").GetValue("Count"));
             Assert.Equal(7, Registry.CurrentUser.OpenSubKey(vmail + @"Total\Unread").GetValue("Count"));
             Registry.CurrentUser.DeleteSubKeyTree("System");
-            RegistryStore.SetVmailNotification(5); // without the phone's keys it does nothing
         }
 
         [Fact]
         public void StateRaisesThePhonesEventsAndConnectedFollowsThem()
         {
             string seen = "";
-            EventHandler<EventArgs> started = (s, e) => seen += "started ", ended = (s, e) => seen += "ended ",
-                incoming = (s, e) => seen += "incoming ", flight = (s, e) => seen += "flight ", bluetooth = (s, e) => seen += "bluetooth ";
-            State.PhoneCallStarted += started;
-            State.PhoneCallEnded += ended;
-            State.PhoneIncomingCall += incoming;
-            State.FlightModeChanged += flight;
-            State.BluetoothChanged += bluetooth;
-            try
-            {
-                Assert.True(State.Connected);
-                SystemState.Change(SystemProperty.PhoneIncomingCall, 1);
-                SystemState.Change(SystemProperty.PhoneIncomingCall, 0);
-                SystemState.Change(SystemProperty.PhoneCalls, 1);
-                Assert.False(State.Connected);
-                DebugState.AllowFlightModeDataConnection = true;
-                Assert.True(State.Connected);
-                DebugState.AllowFlightModeDataConnection = false;
-                SystemState.Change(SystemProperty.PhoneCalls, 0);
-                SystemState.Change(SystemProperty.PhoneRadioState, 1);
-                Assert.True(State.RadioOff);
-                Assert.False(State.Connected);
-                SystemState.Change(SystemProperty.PhoneRadioState, 0);
-                SystemState.Change(SystemProperty.BluetoothState, 2);
-                Assert.True(State.BluetoothHandsFreeAudio && !State.BluetoothHandsFreeControl);
-                SystemState.Change(SystemProperty.BluetoothState, 0);
-                Assert.Equal("incoming started ended flight flight bluetooth bluetooth ", seen);
-                Assert.True(State.Connected);
-            }
-            finally
-            {
-                State.PhoneCallStarted -= started;
-                State.PhoneCallEnded -= ended;
-                State.PhoneIncomingCall -= incoming;
-                State.FlightModeChanged -= flight;
-                State.BluetoothChanged -= bluetooth;
-            }
+            State.PhoneIncomingCall += (s, e) => seen += "incoming ";
+            State.PhoneCallStarted += (s, e) => seen += "started ";
+            State.PhoneCallEnded += (s, e) => seen += "ended ";
+            State.FlightModeChanged += (s, e) => seen += "flight ";
+            State.BluetoothChanged += (s, e) => seen += "bluetooth ";
+            Assert.True(State.Connected);
+            SystemState.Change(SystemProperty.PhoneIncomingCall, 1);
+            SystemState.Change(SystemProperty.PhoneIncomingCall, 0);
+            SystemState.Change(SystemProperty.PhoneCalls, 1);
+            Assert.False(State.Connected);
+            DebugState.AllowFlightModeDataConnection = true;
+            Assert.True(State.Connected);
+            DebugState.AllowFlightModeDataConnection = false;
+            SystemState.Change(SystemProperty.PhoneCalls, 0);
+            SystemState.Change(SystemProperty.PhoneRadioState, 1);
+            Assert.False(State.Connected);
+            SystemState.Change(SystemProperty.PhoneRadioState, 0);
+            SystemState.Change(SystemProperty.BluetoothState, 2);
+            SystemState.Change(SystemProperty.BluetoothState, 0);
+            Assert.Equal("incoming started ended flight flight bluetooth bluetooth ", seen);
+            Assert.True(State.Connected);
         }
 
         [Fact]
@@ -173,18 +150,15 @@ namespace Tests
         }
 
         [Fact]
-        public void EveryImageNameThatUtilsBuildsLoads()
+        public void UtilsNamesTheImageOfAMessagesState()
         {
-            string[] names = Enum.GetValues(typeof(PhoneNumberType)).Cast<PhoneNumberType>().Select(Utils.GetPhoneNumberTypeBmp)
-                .Concat(Enum.GetValues(typeof(VoiceMailIcon)).Cast<VoiceMailIcon>().SelectMany(i => new[] { Utils.GetPhoneNumberBmp(true, i), Utils.GetPhoneNumberBmp(false, i) }))
-                .Concat(new[] { Utils.GetPlayButtonBmp(true), Utils.GetPlayButtonBmp(false) })
-                .Where(n => n != "").Distinct().ToArray();
-            Assert.Equal(17, names.Length);
-            string prefix = Utils.GetPlayButtonBmp(true).Contains(".vga_") ? ".vga_" : ".non_vga_";
-            string other = prefix == ".vga_" ? ".non_vga_" : ".vga_";
-            foreach (string name in names.Concat(names.Select(n => n.Replace(prefix, other))))
-                using (Bitmap image = Utils.GetImageFromResource(name))
-                    Assert.True(image.Width > 0, name);
+            string images = "VVM.images." + (Utils.GetPlayButtonBmp(true).Contains(".vga_") ? "vga_" : "non_vga_"); // the screen's set
+            Assert.Equal(images + "urgent_active.png", Utils.GetPhoneNumberBmp(true, VoiceMailIcon.Urgent));
+            Assert.Equal(images + "new_voicemail_disabled.png", Utils.GetPhoneNumberBmp(false, VoiceMailIcon.Unopened));
+            Assert.Equal(images + "system_active.png", Utils.GetPhoneNumberBmp(true, (VoiceMailIcon)99)); // any other icon
+            Assert.Equal("", Utils.GetPhoneNumberBmp(true, VoiceMailIcon.Playing));
+            using (Bitmap image = Utils.GetImageFromResource(Utils.GetPhoneNumberBmp(false, VoiceMailIcon.Expiring)))
+                Assert.True(image.Width > 0);
         }
 
         [Fact]

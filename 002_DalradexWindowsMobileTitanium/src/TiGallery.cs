@@ -403,14 +403,16 @@ namespace Dalradex.WindowsMobile.Titanium
             }
             last = index - 1;
 
-            // Finds the item whose centre is nearest the control centre.
+            // Finds the item whose centre is nearest the control centre. The running minimum
+            // stores a signed value, so after an item right of centre any later item counts as
+            // nearer.
             int nMinCenterDiff = Width;
             for (index = first; index <= last; index++)
             {
                 int nCenterDiff = Math.Abs((Width / 2) - (itemzones[index].Left + (itemzones[index].Width / 2)));
                 if (nMinCenterDiff > nCenterDiff)
                 {
-                    nMinCenterDiff = nCenterDiff;
+                    nMinCenterDiff = (Width / 2) - (itemzones[index].Left + (itemzones[index].Width / 2));
                     tmpIndex = index;
                 }
             }

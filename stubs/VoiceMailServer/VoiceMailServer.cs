@@ -21,7 +21,7 @@ namespace VoiceMailServer
 
     public class Mailbox
     {
-        public string Number, Pin, Location, Vendor;
+        public string Number, Pin, Location;
         public List<Message> Messages = new List<Message>();
     }
 
@@ -137,10 +137,7 @@ namespace VoiceMailServer
 
             string action = proc.StartsWith(LoginPrefix) ? proc.Substring(LoginPrefix.Length) : proc.Substring(4);
             if (proc == "VVM_Notification")
-            {
-                mailbox.Vendor = Text(field("vend"));
                 return Acknowledge();
-            }
             if (proc == "VVM_CheckPin" || proc.StartsWith(LoginPrefix))
             {
                 if (Text(field("PIN")) != mailbox.Pin)

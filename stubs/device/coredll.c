@@ -41,7 +41,3 @@ int ShellExecuteEx(SHELLEXECUTEINFO *info)
     fputc('\n', stderr);
     return 1;
 }
-
-void *GetCapture(void) { return NULL; }
-
-void *MoveWindow(void *hwnd, int x, int y, int width, int height, int repaint) { return (void *)1; }

@@ -11,7 +11,7 @@ namespace VVM
         /// <summary>
         /// Static, so the lock lives as long as the process.
         /// </summary>
-        private static FileStream lockFile;
+        private static FileStream _lockFile;
 
         public AppExecutionManager(string appName)
         {
@@ -19,7 +19,7 @@ namespace VVM
             try
             {
                 file.Lock(0, 1);
-                lockFile = file;
+                _lockFile = file;
                 IsFirstInstance = true;
             }
             catch (IOException)

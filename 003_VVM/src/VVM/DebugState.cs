@@ -12,7 +12,7 @@ namespace VVM
         public static bool HardCodeNumber { get; set; } = IsSet("HardCodeNumber");
         public static string PhoneNumber { get; set; } = ConfigurationManager.AppSettings["PhoneNumber"];
         public static string WebServiceEndPoint { get; set; } = ConfigurationManager.AppSettings["WebServiceEndPoint"];
-        public static string UpgradeUrl { get; set; } = ConfigurationManager.AppSettings["UpgradeUrl"];
+        public static string UpgradeUrl { get; set; }
         public static bool OptionalUpgradeAvailable { get; set; }
 
         private static bool IsSet(string name)

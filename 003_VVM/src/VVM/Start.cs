@@ -12,15 +12,15 @@ namespace VVM
     /// </summary>
     public class Start : TiVVMForm
     {
-        private readonly TiList list = new TiList();
+        private readonly TiList _list = new TiList();
 
         public Start()
         {
             this.Text = Properties.Resources.LoginTitle;
             this.BackColor = Utils.PrimaryColor;
             this.ClientSize = new System.Drawing.Size(240, 268);
-            this.list.Dock = DockStyle.Fill;
-            this.Controls.Add(this.list);
+            this._list.Dock = DockStyle.Fill;
+            this.Controls.Add(this._list);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -63,7 +63,7 @@ namespace VVM
             {
                 MessageBox.Show(ex.Message, this.Text);
             }
-            this.list.SetListAdapter(new StringAdapter(lines.ToArray()));
+            this._list.SetListAdapter(new StringAdapter(lines.ToArray()));
         }
     }
 }

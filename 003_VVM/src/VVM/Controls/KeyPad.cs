@@ -23,14 +23,14 @@ namespace VVM.Controls
     public class KeyPad : UserControl
     {
         private const string ClearKey = "C";
-        private static readonly string[] keys = { "1", "2", "3", "4", "5", "6", "7", "8", "9", ClearKey, "0" };
+        private static readonly string[] _keys = { "1", "2", "3", "4", "5", "6", "7", "8", "9", ClearKey, "0" };
 
         public event EventHandler<EventArgs> Clear;
         public event EventHandler<KeyPressedEventArgs> KeyPressed;
 
         public KeyPad()
         {
-            foreach (string key in keys)
+            foreach (string key in _keys)
             {
                 Button button = new Button();
                 button.Text = key;

@@ -1,4 +1,5 @@
 using System;
+using VVM.Properties;
 
 namespace VVM.Exceptions
 {
@@ -8,7 +9,7 @@ namespace VVM.Exceptions
     public class DataConnectionException : Exception
     {
         public DataConnectionException()
-            : base("The voicemail service could not be reached.")
+            : base(Resources.ExceptionDataConnection)
         { }
     }
 }

@@ -8,7 +8,6 @@ namespace VVM.Exceptions
     public class NoNumberFromSimException : Exception
     {
         public NoNumberFromSimException()
-            : base("The SIM gave no phone number.")
         { }
     }
 }

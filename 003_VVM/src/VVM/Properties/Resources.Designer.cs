@@ -25,6 +25,7 @@ namespace VVM.Properties
         internal static string ExceptionRequiredUpgrade { get { return ResourceManager.GetString("ExceptionRequiredUpgrade", Culture); } }
         internal static string ExceptionLoginWhileOnPhoneCall { get { return ResourceManager.GetString("ExceptionLoginWhileOnPhoneCall", Culture); } }
         internal static string ExceptionNoPinOrDataConnection { get { return ResourceManager.GetString("ExceptionNoPinOrDataConnection", Culture); } }
+        internal static string ExceptionDataConnection { get { return ResourceManager.GetString("ExceptionDataConnection", Culture); } }
         internal static string LoginTitle { get { return ResourceManager.GetString("LoginTitle", Culture); } }
         internal static string LoginLabelPassword { get { return ResourceManager.GetString("LoginLabelPassword", Culture); } }
         internal static string LoginDirections { get { return ResourceManager.GetString("LoginDirections", Culture); } }
