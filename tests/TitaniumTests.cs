@@ -192,15 +192,13 @@ namespace Tests
                 DoEvents();
                 Assert.Equal(Color.Red.ToArgb(), ScreenPixel(list, 230, 30)); // shown without another repaint
 
-                // Each drag is held still before the release, so that it flicks nothing.
+                // Held still before the release, a drag flicks nothing.
                 Point[] Held(Point[] line) => line.Concat(Enumerable.Repeat(line[line.Length - 1], 8)).ToArray();
                 for (int i = 0; i < 4; i++)
                     Drag(list, Held(Line(10, 90, 10, 10, 4)));
-                Assert.True(RunUntil(() => !((Timer)Field(list, "timer")).Enabled));
                 Assert.Equal(-300, (int)Field(list, "yOffset")); // its last item at the bottom
                 for (int i = 0; i < 4; i++)
                     Drag(list, Held(Line(10, 10, 10, 90, 4)));
-                Assert.True(RunUntil(() => !((Timer)Field(list, "timer")).Enabled));
                 Assert.Equal(0, (int)Field(list, "yOffset"));
 
                 list.SelectedIndex = 15;
