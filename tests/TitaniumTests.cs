@@ -209,6 +209,25 @@ namespace Tests
         }
 
         [Fact]
+        public void TiFliqListGlidesOnUpAfterAQuickFlickUp()
+        {
+            TiFliqList<string> list = new TiFliqList<string> { Bounds = new Rectangle(0, 150, 240, 100), ItemList = Items(10).ToList() };
+            Timer timer = (Timer)Field(list, "timer");
+            // After its first tick the timer waits, so that exactly one tick runs between the last
+            // move and the release.
+            EventHandler wait = (s, e) => timer.Interval = 60000;
+            timer.Tick += wait;
+            using (Host(list))
+            {
+                Drag(list, Line(10, 80, 10, 50, 2).Concat(Enumerable.Repeat(new Point(10, 50), 4)).ToArray());
+                timer.Tick -= wait;
+                timer.Interval = 50;
+                Assert.True(RunUntil(() => !timer.Enabled));
+                Assert.Equal(-100, (int)Field(list, "yOffset")); // its last item at the bottom
+            }
+        }
+
+        [Fact]
         public void TiFliqControlFollowsADragThenRubberBandsToCoverItsParent()
         {
             TiFliqControl panel = new TiFliqControl { Bounds = new Rectangle(0, 0, 400, 600), TravelHorizontal = false };

@@ -122,7 +122,7 @@ namespace Dalradex.WindowsMobile.Titanium
             this.yDownOffset = yOffset;
             this.flickSpeed = 0;
             this.mouseDown = new Point(e.X, e.Y);
-            this.mousePrevious = new Point(e.X, e.Y);
+            this.mousePrevious = this.PointToScreen(new Point(e.X, e.Y));
             // Kept for OnClick, which maps the last touch Y to an item index.
             this.lastY = e.Y;
         }
