@@ -181,6 +181,26 @@ namespace Tests
         }
 
         [Fact]
+        public void TiGallerySnapsBackAfterEnsureVisibleOrSetFirstIndexAndADrag()
+        {
+            // Both calls start the gallery at items that were never painted, taking the given size for them.
+            Action<TiGallery>[] starts = { g => g.EnsureVisible(7, new Rectangle(0, 0, 100, 60)), g => g.SetFirstIndex(6, 0, new Rectangle(0, 0, 100, 60)) };
+            foreach (Action<TiGallery> start in starts)
+            {
+                TiGallery gallery = Gallery(out List<int> selections, 300);
+                using (Host(gallery, 300))
+                {
+                    start(gallery);
+                    Drag(gallery, Line(150, 30, 180, 30, 10).Concat(Enumerable.Repeat(new Point(180, 30), 4)).ToArray());
+                    Assert.True(RunUntil(() => Stopped(gallery)));
+                    DoEvents();
+                    Assert.Equal(7, Centred(gallery)); // still the nearest to the centre
+                    Assert.Equal(new[] { 7 }, selections);
+                }
+            }
+        }
+
+        [Fact]
         public void TiFliqListSelectsAndScrollsWithinBounds()
         {
             TiFliqList<string> list = new TiFliqList<string> { Bounds = new Rectangle(0, 0, 240, 100), ItemList = Items(20).ToList(), HighlightColor = Color.Red };

@@ -243,7 +243,7 @@ namespace Dalradex.WindowsMobile.Titanium
             int i = 0;
             for (i = 0; i <= index; i++)
             {
-                Rectangle r = this.itemzones[i];
+                this.itemzones[i] = estimated;
                
             }
             int cur = this.Width / 2;
@@ -266,7 +266,7 @@ namespace Dalradex.WindowsMobile.Titanium
             xLeft = offset;
             for (int i = 0; i < first; i++)
             {
-                Rectangle r = this.itemzones[i];
+                this.itemzones[i] = oldrect;
             }
 
             
