@@ -112,19 +112,21 @@ namespace Tests
                 b.DepositMessage(A + "," + C, Base64("one")); // no session yet: the login form
                 b.GetList();
                 b.DepositMessage(A, Base64("two"), "YES", "YES");
+                b.DepositMessage(A, Base64("three"), "NO", "NO");
                 XmlNode[] toA = Messages(As(A, "1234"));
-                Assert.Equal(new[] { "false", "true" }, toA.Select(m => m["urgent"].InnerText));
-                Assert.Equal(new[] { "false", "true" }, toA.Select(m => m["private"].InnerText));
+                Assert.Equal(new[] { "false", "true", "false" }, toA.Select(m => m["urgent"].InnerText));
+                Assert.Equal(new[] { "false", "true", "false" }, toA.Select(m => m["private"].InnerText));
                 Assert.Single(Messages(As(C, "1111")));
 
                 VoiceMailService a = As(A, "1234");
                 a.ForwardMessage(toA[0]["MID"].InnerText, C, ""); // no session yet: the login form
                 a.GetList();
-                a.ForwardMessage(toA[0]["MID"].InnerText, C, "", "YES", "");
+                a.ForwardMessage(toA[0]["MID"].InnerText, C, "", "YES", "NO");
                 VoiceMailService c = As(C, "1111");
                 XmlNode[] toC = Messages(c);
                 Assert.Equal(new[] { B, A, A }, toC.Select(m => m["from"].InnerText));
                 Assert.Equal("true", toC[2]["urgent"].InnerText);
+                Assert.Equal("false", toC[2]["private"].InnerText);
                 Assert.Equal("one", Encoding.UTF8.GetString(c.GetMessage(toC[1]["MID"].InnerText)));
 
                 Assert.Throws<NoSuchMessageException>(() => a.ForwardMessage("404", C, ""));

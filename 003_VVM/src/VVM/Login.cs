@@ -74,7 +74,7 @@ namespace VVM
 
         private void Login_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Enter)
+            if (e.KeyCode == Keys.Enter && txtPassword.Text != string.Empty)
                 DialogResult = DialogResult.OK;
         }
 

@@ -185,7 +185,8 @@ namespace VVM
                 {
 
                 }
-                line2Key.Close();
+                if (line2Key != null)
+                    line2Key.Close();
 
                 RegistryKey totalCountKey = Registry.CurrentUser.OpenSubKey("System\\State\\Messages\\vmail\\Total\\Unread", true);
                 totalCountKey.SetValue("Count", count + line2Count);
@@ -202,6 +203,7 @@ namespace VVM
             RegistryKey hkcu = Registry.CurrentUser;
             RegistryKey appsKey = hkcu.OpenSubKey("Software\\Dalradex\\VVM", true);
             appsKey.DeleteValue(name, false);
+            appsKey.Close();
         }
 
         private static void SetValue(string name, object value, bool encrypted)
@@ -223,7 +225,7 @@ namespace VVM
             RegistryKey hkcu = Registry.CurrentUser;
             RegistryKey appsKey = hkcu.OpenSubKey("Software\\Dalradex\\VVM");
             object value = appsKey.GetValue(name);
-            
+            appsKey.Close();
             if (encrypted)
                 return Rijndael.Decrypt(value.ToString(), true);
             else

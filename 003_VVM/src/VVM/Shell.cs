@@ -42,6 +42,8 @@ namespace VVM
             APPEX.lpVerb = (IntPtr)handle2.AddrOfPinnedObject();
 
             ShellExecuteEx(APPEX);
+            handle.Free();
+            handle2.Free();
         }
     }
 }

@@ -154,7 +154,10 @@ namespace VVM
 
             // The border is drawn last so it sits over the image; width and height are reduced by
             // one so the right and bottom edges stay inside the bitmap.
-            g.DrawRectangle(new Pen(Color.White, 2), 0, 0, maxwidth - 1, maxheight - 1);
+            Pen border = new Pen(Color.White, 2);
+            g.DrawRectangle(border, 0, 0, maxwidth - 1, maxheight - 1);
+            border.Dispose();
+            g.Dispose();
 
             return res;
         }

@@ -616,16 +616,15 @@ namespace VVM
                 _req.AppendChild(_des);
             }
 
-            // Any non-empty URGENCY value, including "NO", sends "y". An empty or null value omits
-            // the element.
-            if (!string.IsNullOrEmpty(URGENCY))
+            // Only "YES" sends "y". "NO", an empty or a null value omits the element.
+            if (URGENCY == "YES")
             {
                 XmlElement _urgency = _xml.CreateElement("urgency");
                 _urgency.InnerText = "y";
                 _req.AppendChild(_urgency);
             }
-            //only include private if it is not empty
-            if (!string.IsNullOrEmpty(PRIVATE))
+            //only include private if it is YES
+            if (PRIVATE == "YES")
             {
                 XmlElement _private = _xml.CreateElement("private");
                 _private.InnerText = "y";

@@ -45,7 +45,8 @@ namespace Microsoft.Wireless
                     else
                         CallInfo.dwFlags = (IntPtr)PMCF_DEFAULT;
 
-                    PhoneMakeCall(ref CallInfo);
+                    if (PhoneMakeCall(ref CallInfo) != IntPtr.Zero)
+                        throw new Exception("Could not place the call");
                 }
             }
         }

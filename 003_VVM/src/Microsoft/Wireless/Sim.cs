@@ -78,13 +78,19 @@ namespace Microsoft.Wireless
 
             iReturn = SimGetRecordInfo(hSim, (IntPtr)SERVICE_PROVIDER, ref SR);
             if (iReturn != IntPtr.Zero)
+            {
+                SimDeinitialize(hSim);
                 throw new Exception("Could not read the service provider information from the SIM");
+            }
 
             byte[] bServiceProvider = new byte[(int)SR.dwSize + 1];
             IntPtr iBytesRead=IntPtr.Zero;
             iReturn = SimReadRecord(hSim, (IntPtr)SERVICE_PROVIDER, SR.dwRecordType, IntPtr.Zero, bServiceProvider, (IntPtr)bServiceProvider.Length, ref iBytesRead);
             if (iReturn != IntPtr.Zero)
+            {
+                SimDeinitialize(hSim);
                 throw new Exception("Could not read the service provider from the SIM");
+            }
             byte[] bServiceProvider2 = new byte[(int)iBytesRead];
             int numServiceProviderChars = 0;
             for (int i = 0; i < (int)iBytesRead; i++)

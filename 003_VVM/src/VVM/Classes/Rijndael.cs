@@ -34,12 +34,18 @@ namespace VVM.Classes
             tDes.Padding = PaddingMode.PKCS7;
 
             ICryptoTransform cTransform = tDes.CreateEncryptor();
-
-            //Transform the specified region of the input byte array
-            byte[] resultArray = cTransform.TransformFinalBlock(encryptBytes, 0, encryptBytes.Length);
-
-            //Release all resources held by the current instance of TripleDESCryptoServiceProvider
-            tDes.Clear();
+            byte[] resultArray;
+            try
+            {
+                //Transform the specified region of the input byte array
+                resultArray = cTransform.TransformFinalBlock(encryptBytes, 0, encryptBytes.Length);
+            }
+            finally
+            {
+                cTransform.Dispose();
+                //Release all resources held by the current instance of TripleDESCryptoServiceProvider
+                tDes.Clear();
+            }
 
             return Convert.ToBase64String(resultArray, 0, resultArray.Length);
         }
@@ -74,12 +80,18 @@ namespace VVM.Classes
             tDes.Padding = PaddingMode.PKCS7;
 
             ICryptoTransform cTransform = tDes.CreateDecryptor();
-
-            //Transform the specified region of the input byte array
-            byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
-
-            //Release all resources held by the current instance of TripleDESCryptoServiceProvider
-            tDes.Clear();
+            byte[] resultArray;
+            try
+            {
+                //Transform the specified region of the input byte array
+                resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
+            }
+            finally
+            {
+                cTransform.Dispose();
+                //Release all resources held by the current instance of TripleDESCryptoServiceProvider
+                tDes.Clear();
+            }
 
             return System.Text.Encoding.UTF8.GetString(resultArray, 0, resultArray.Length);
         }

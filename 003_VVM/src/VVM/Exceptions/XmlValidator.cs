@@ -11,6 +11,7 @@ namespace VVM.Exceptions
 
         public bool Validate(XmlNode xml)
         {
+            _isValid = false;
             try
             {
                 XmlNode node = xml.SelectSingleNode("//VoiceMailResponse/isError");
