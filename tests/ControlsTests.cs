@@ -48,6 +48,10 @@ namespace Tests
                 Drag(slider, new Point(60, 5), new Point(-20, 5));
                 Assert.Equal(0, slider.Value);
 
+                // Dragged to its middle, the tracker's centre follows the finger.
+                Drag(vertical, Line(5, vertical.Height - 5, 5, vertical.Height / 2, 6));
+                Assert.InRange(vertical.Value, 49, 52);
+
                 // Dragged up past its top, the value passes no row above its Maximum.
                 List<double> values = new List<double>();
                 vertical.ValueChanged += (s, v) => values.Add(v);
@@ -164,10 +168,12 @@ namespace Tests
             SliderX slider = new SliderX { Width = 100, Min = 5, Max = 5 };
             slider.Position = 3;
             Assert.Equal(0, slider.Position); // an empty range has no position
-            slider.Min = -10;
-            slider.Max = 10;
-            slider.Position = 20; // the range is 0 to Max - Min
-            Assert.Equal(20, slider.Position, 6);
+            slider.Max = 10; // the range is Min to Max
+            slider.Position = 10;
+            Assert.Equal(10, slider.Position, 6);
+            Assert.Equal(slider.Width - slider.SliderImage.Width, Field(slider, "sliderX"));
+            slider.Position = 5;
+            Assert.Equal(5, slider.Position, 6);
         }
     }
 }

@@ -190,7 +190,7 @@ namespace Dalradex.WindowsMobile.Controls
         /// <summary>
         /// Retrieve or set the large change
         /// </summary>
-        [DefaultValue(2)]
+        [DefaultValue(1)]
         public int LargeChange
         {
             set
@@ -236,7 +236,7 @@ namespace Dalradex.WindowsMobile.Controls
         /// <summary>
         /// Retrieve or set the track line Height
         /// </summary>
-        [DefaultValue(4)]
+        [DefaultValue(3)]
         public int TrackLineHeight
         {
             get { return this._trackLineHeight; }
@@ -295,7 +295,7 @@ namespace Dalradex.WindowsMobile.Controls
         /// <summary>
         /// Retrieve or set the indentHeight value
         /// </summary>
-        [DefaultValue(2)]
+        [DefaultValue(0)]
         public int IndentHeight
         {
             get { return this._indentHeight; }
@@ -323,7 +323,7 @@ namespace Dalradex.WindowsMobile.Controls
         /// <summary>
         /// Retrieve or set the indentWidth value
         /// </summary>
-        [DefaultValue(6)]
+        [DefaultValue(0)]
         public int IndentWidth
         {
             get { return this._indentWidth; }
@@ -407,10 +407,8 @@ namespace Dalradex.WindowsMobile.Controls
                     return;
                 }
 
-                // ValueChanged fires with the raw argument, before clamping and even when the
-                // value is unchanged. Handlers may see a number outside Minimum to Maximum.
-                this.OnValueChanged(value);
-
+                // ValueChanged fires with the clamped value, and only when the argument differs
+                // from the current value.
                 if (this._value != value)
                 {
 
@@ -428,7 +426,7 @@ namespace Dalradex.WindowsMobile.Controls
                     }
 
                     this.Invalidate();
-
+                    this.OnValueChanged(this._value);
                 }
             }
             get
@@ -776,8 +774,8 @@ namespace Dalradex.WindowsMobile.Controls
             _value = 0;
             _borderColor = SystemColors.ActiveBorder;
 
-            // CheckVGA scales only once per instance. After the first scale, the sizes reset here
-            // stay unscaled on a VGA screen.
+            // The sizes reset here are scaled again on a VGA screen.
+            _hasChecked = false;
             CheckVGA();
 
             if (this._autoSize)
@@ -850,6 +848,8 @@ namespace Dalradex.WindowsMobile.Controls
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+                picball.Dispose();
             base.Dispose(disposing);
         }
 
@@ -895,7 +895,10 @@ namespace Dalradex.WindowsMobile.Controls
                 // Colour-keying Transparent lets pixels of that colour show the background already
                 // painted.
                 g.DrawImage(picball, rect, 0, 0, picball.Width, picball.Height, GraphicsUnit.Pixel, ia);
+                ia.Dispose();
             }
+            bgBrush.Dispose();
+            line.Dispose();
         }
 
         Bitmap picball;
@@ -1088,19 +1091,20 @@ namespace Dalradex.WindowsMobile.Controls
                             break;
                         case Orientation.Vertical:
                             // In vertical mode, the bottom edge maps to the minimum and the top
-                            // edge maps to the maximum, matching the upward drawing direction.
+                            // edge maps to the maximum, matching the upward drawing direction. The
+                            // tracker is centred on the finger.
                             if (pt.Y + this._trackerSize.Width / 2 >= this.Height - this._indentHeight)
                             {
                                 pos = 0;
                             }
-                            else if (pt.Y + this._trackerSize.Width / 2 <= this._indentHeight)
+                            else if (pt.Y - this._trackerSize.Width / 2 <= this._indentHeight)
                             {
                                 pos = this._maximum - this._minimum;
                             }
                             else
                             { 
-                                pos = (int)((this.Height - pt.Y + this._trackerSize.Width / 2 - this.mouseStartPos - this._indentHeight) * (this._maximum - this._minimum)
-                                    / (this.Height - 2 * this._indentHeight) + 0.5);
+                                pos = (int)((this.Height - pt.Y - this._trackerSize.Width / 2 - this.mouseStartPos - this._indentHeight) * (this._maximum - this._minimum)
+                                    / (this.Height - 2 * this._indentHeight - this._trackerSize.Width) + 0.5);
                             }
                             break;
                     }
@@ -1111,8 +1115,8 @@ namespace Dalradex.WindowsMobile.Controls
                 }
                 finally
                 {
-                    // The value is clamped to the Minimum to Maximum range, as the vertical
-                    // mapping can pass the top by a few steps.
+                    // The value is clamped to the Minimum to Maximum range, as the pointer can
+                    // leave the control while it is captured.
                     this._value = Math.Max(this._minimum, Math.Min(this._maximum, this._minimum + pos));
                     this.Invalidate();
 

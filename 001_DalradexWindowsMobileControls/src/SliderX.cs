@@ -74,9 +74,9 @@ namespace Dalradex.WindowsMobile.Controls
                 // The travel length is the control width minus the image width. If the image is as
                 // wide as the control, this is zero and the division gives infinity or NaN.
                 int width = this.Width - SliderImage.Width;
-                // Position runs from 0 to Max-Min, not from Min. For example, with Max 10, Min 0,
-                // travel 90 and sliderX 45, it returns 5.
-                return sliderX * (Max - Min) / width;
+                // Position runs from Min to Max. For example, with Max 10, Min 0, travel 90 and
+                // sliderX 45, it returns 5.
+                return Min + sliderX * (Max - Min) / width;
             }
             set
             {
@@ -85,7 +85,7 @@ namespace Dalradex.WindowsMobile.Controls
                 if (dragging || Max <= Min || SliderImage == null)
                     return;
                 int width = this.Width - SliderImage.Width;
-                sliderX = (int)(width * (value / (Max - Min)));
+                sliderX = (int)(width * ((value - Min) / (Max - Min)));
                 this.OnPositionChanged(sliderX);
                 Invalidate();
             }
@@ -130,7 +130,9 @@ namespace Dalradex.WindowsMobile.Controls
                 Rectangle drawRect = new Rectangle(sliderX, lineY - SliderImage.Height / 2, SliderImage.Width, SliderImage.Height);
                 offScreenGraphic.DrawImage(SliderImage, drawRect, 0, 0, SliderImage.Width, SliderImage.Height,
                     GraphicsUnit.Pixel, ia);
+                ia.Dispose();
             }
+            pen.Dispose();
             pe.Graphics.DrawImage(offScreenImage, 0, 0);
             offScreenGraphic.Dispose();
             offScreenImage.Dispose();
