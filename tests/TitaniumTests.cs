@@ -139,6 +139,29 @@ namespace Tests
         }
 
         [Fact]
+        public void TiGalleryShowsItsDefaultItemsThenANewAdapterFromItsFirstItem()
+        {
+            TiGallery plain = new TiGallery { Bounds = new Rectangle(0, 0, 240, 60) };
+            using (Host(plain))
+            {
+                Tap(plain, 20, 30);
+                Assert.Equal(0, plain.SelectedIndex);
+            }
+
+            TiGallery gallery = Gallery(out List<int> selections);
+            using (Host(gallery, 250))
+            {
+                for (int item = 2; item <= 7; item++)
+                    Tap(gallery, 220, 30); // scrolls forward to item 7
+                gallery.SetListAdapter(new StringAdapter(Items(3), 100, StringAdapter.ControlOrientation.Horizontal));
+                gallery.Invalidate();
+                DoEvents();
+                Tap(gallery, 50, 30);
+                Assert.Equal(0, selections.Last());
+            }
+        }
+
+        [Fact]
         public void TiGalleryTapOnAnEdgeOfThePaintedItemsSelectsNothing()
         {
             TiGallery gallery = Gallery(out List<int> selections, 300);
@@ -262,6 +285,26 @@ namespace Tests
                 Drag(panel, Line(10, shown + 10, 10, shown + 70, 3));
                 Assert.True(RunUntil(() => !(bool)((Timer)Field(panel, "timer")).Enabled));
                 Assert.Equal(0, panel.Top);
+
+                // Pressed while it glides, it stays under the finger held still.
+                bool held = false;
+                int moves = 0;
+                panel.MouseDown += (s, e) => held = true;
+                panel.MouseUp += (s, e) => held = false;
+                panel.LocationChanged += (s, e) => moves += held ? 1 : 0;
+                Drag(panel, Line(10, 150, 10, 100, 5));
+                moves = 0;
+                Drag(panel, Enumerable.Repeat(new Point(10, 100), 8).ToArray());
+                Assert.Equal(0, moves);
+                Assert.True(RunUntil(() => !(bool)((Timer)Field(panel, "timer")).Enabled));
+
+                Drag(panel, Line(10, 10, 10, 70, 3).Concat(Enumerable.Repeat(new Point(10, 70), 4)).ToArray());
+            }
+            // Closed while the panel springs back, no tick moves it any more.
+            for (int i = 0; i < 5; i++)
+            {
+                System.Threading.Thread.Sleep(20);
+                DoEvents();
             }
         }
 
@@ -357,6 +400,9 @@ namespace Tests
                 form.ClientSize = new Size(300, 200);
                 DoEvents();
                 Assert.Equal(Color.Blue.ToArgb(), Pixel(form));
+                form.SetBackGroundImage(null, null);
+                form.BackColor = Color.Lime; // no image: the colour
+                Assert.Equal(Color.Lime.ToArgb(), Pixel(form));
             }
         }
 
@@ -402,9 +448,13 @@ namespace Tests
                 transition.Animate(form, style);
                 Control box = form.Controls[0];
                 Assert.Equal(new Rectangle(10, 20, 120, 80), box.Bounds);
+                Bitmap last = null;
+                form.ControlRemoved += (s, e) => last = new Bitmap((Image)Field(e.Control, "backbuffer"));
                 Assert.True(RunUntil(() => form.Controls.Count == 0));
-                using (Bitmap last = new Bitmap((Image)Field(box, "backbuffer")))
+                using (last)
                     Assert.Equal(Color.Red.ToArgb(), last.GetPixel(60, 40).ToArgb());
+                // The box releases its buffer once it is removed.
+                Assert.Throws<ArgumentException>(() => ((Image)Field(box, "backbuffer")).Width);
             }
         }
 
@@ -414,7 +464,7 @@ namespace Tests
             Rectangle bounds = new Rectangle(0, 0, 240, 60);
             StringAdapter vertical = new StringAdapter(Items(3)) { SelectedColor = Color.Red };
             StringAdapter horizontal = new StringAdapter(Items(3), 80, StringAdapter.ControlOrientation.Horizontal);
-            horizontal.ScaleControl(new SizeF(1, 1.5f));
+            horizontal.ScaleControl(new SizeF(1.5f, 1)); // along a horizontal list: the width's factor
             Assert.Equal(new Size(120, 60), horizontal.Measure(false, 0, bounds));
 
             using (Bitmap bitmap = new Bitmap(240, 100))

@@ -9,8 +9,7 @@ namespace Dalradex.WindowsMobile.Titanium
     public class StringAdapter : ListAdapter
     {
         /// <summary>
-        /// The brush and pen are created from ForeColor in the constructor, so changing ForeColor
-        /// later does not change the text or border color.
+        /// The brush and pen take ForeColor on each paint.
         /// </summary>
         private Brush brush;
         private StringFormat format;
@@ -134,13 +133,13 @@ namespace Dalradex.WindowsMobile.Titanium
         }
 
         /// <summary>
-        /// ItemSize is always scaled by the height factor, whatever the orientation. For example,
-        /// an ItemSize of 40 at a height factor of 1.5 becomes 60, and the result is truncated to
-        /// an int.
+        /// ItemSize is scaled by the factor along the list: the width factor for a horizontal
+        /// list, the height factor for a vertical one. For example, an ItemSize of 40 at a factor
+        /// of 1.5 becomes 60, and the result is truncated to an int.
         /// </summary>
         public override void ScaleControl(SizeF factor)
         {
-            this.ItemSize = (int)(ItemSize * factor.Height);
+            this.ItemSize = (int)(ItemSize * (this.Orientation == ControlOrientation.Horizontal ? factor.Width : factor.Height));
             this.HorizontalPadding = (int)(HorizontalPadding * factor.Width);
         }
 
@@ -180,6 +179,8 @@ namespace Dalradex.WindowsMobile.Titanium
                 // The padding is removed from both sides. For example, a 240-pixel item with 10
                 // pixels of padding leaves 220 pixels for the text, starting at x + 10.
                 Rectangle textRect = new Rectangle(rect.X + this.HorizontalPadding, rect.Y, rect.Width - 2 * this.HorizontalPadding, rect.Height);
+                ((SolidBrush)this.brush).Color = this.ForeColor;
+                this.pen.Color = this.ForeColor;
                 e.Graphics.DrawString(this.list[itemIndex], this.Font, this.brush, textRect, this.format);
                 // Width and height are reduced by one so the right and bottom edges of the outline
                 // fall inside the item.

@@ -56,6 +56,8 @@ namespace Dalradex.WindowsMobile.Titanium
                 initFinished = true;
             }
 
+            // A press stops a glide or a spring back, so the panel follows only the finger.
+            timer.Enabled = false;
             mousepath.Begin();
             // Screen coordinates are used so that moving the panel during the drag does not shift
             // the reference point.
@@ -132,12 +134,12 @@ namespace Dalradex.WindowsMobile.Titanium
         {
             bool ret = false;
 
-            // A panel smaller than the parent cannot satisfy both edges and keeps moving between
-            // them; it only stops when flush.
+            // A panel smaller than the parent cannot satisfy both edges, so it is pulled back only
+            // while scrolled, and it stops at the top or left edge.
             if (Top > 0) {
                 Top -= (Top / 3) + 1;
                 ret = true;
-            } else if (Bottom < Parent.Height) {
+            } else if (Bottom < Parent.Height && Top < 0) {
                 Top += ((Parent.Height - Bottom) / 3) + 1;
                 ret = true;
             }
@@ -145,12 +147,22 @@ namespace Dalradex.WindowsMobile.Titanium
             if (Left > 0) {
                 Left -= (Left / 3) + 1;
                 ret = true;
-            } else if (Right < Parent.Width) {
+            } else if (Right < Parent.Width && Left < 0) {
                 Left +=((Parent.Width - Right) / 3) + 1;
                 ret = true;
             }
 
             return ret;
+        }
+
+        /// <summary>
+        /// Stops the timer, so that no tick moves a panel that has left its parent.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                timer.Dispose();
+            base.Dispose(disposing);
         }
 
         bool travelVert;

@@ -310,6 +310,11 @@ namespace Dalradex.WindowsMobile.Titanium
             {
                 this.Buffer.Dispose();
             }
+            if (disposing)
+            {
+                this.timer.Dispose();
+                this.scrollPen.Dispose();
+            }
             base.Dispose(disposing);
         }
     }

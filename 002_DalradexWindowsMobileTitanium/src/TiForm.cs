@@ -108,9 +108,11 @@ namespace Dalradex.WindowsMobile.Titanium
         protected override void OnActivated(EventArgs e)
         {
             // Captures the whole screen before the form paints itself over it, giving the
-            // see-through effect. The returned image is the shared snapshot owned by ScreenShot,
-            // and it is reused on the next snap.
-            this.screenShot = ScreenShot.Snap(Screen.PrimaryScreen.Bounds);
+            // see-through effect. The form keeps its own copy of the snapshot that ScreenShot
+            // shares and reuses on the next snap.
+            if (this.screenShot != null)
+                this.screenShot.Dispose();
+            this.screenShot = new Bitmap(ScreenShot.Snap(Screen.PrimaryScreen.Bounds));
             this.PrepareBackground();
             base.OnActivated(e);
         }
@@ -198,6 +200,7 @@ namespace Dalradex.WindowsMobile.Titanium
             {
                 this.Glass.Render(this.BufferGraphics, new Rectangle(0, 0, this.Width, this.Height));
             }
+            brush.Dispose();
 
             this.prepared = true;
         }

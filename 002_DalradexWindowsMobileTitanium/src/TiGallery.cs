@@ -99,7 +99,7 @@ namespace Dalradex.WindowsMobile.Titanium
         public TiGallery()
         {
             string[] days={"sun","mon","tue","wed","thu","fri","sat"};
-            this.adapter = new StringAdapter(days);
+            SetListAdapter(new StringAdapter(days));
 
             // Kept for scaling only; AnimationTick uses a fixed 0.5 slowdown rather than this
             // value.
@@ -115,9 +115,11 @@ namespace Dalradex.WindowsMobile.Titanium
         public void SetListAdapter(ListAdapter adapter)
         {
             this.adapter = adapter;
-            // Must run before the first paint: PaintItems and GetIndex read itemzones, and the
-            // default adapter set in the constructor never creates it.
+            // Must run before the first paint: PaintItems and GetIndex read itemzones. The new
+            // items are shown from the first.
             itemzones = new Rectangle[adapter.ItemCount];
+            first = 0;
+            xLeft = 0;
             adapter.ScaleControl(scaleFactor);
         }
 
@@ -442,7 +444,8 @@ namespace Dalradex.WindowsMobile.Titanium
             this.disposing = true;
             if (Buffer != null)
                 Buffer.Dispose();
-            
+            if (disposing)
+                timer.Dispose();
 
             base.Dispose(disposing);
         }

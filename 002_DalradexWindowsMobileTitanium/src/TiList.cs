@@ -457,6 +457,11 @@ namespace Dalradex.WindowsMobile.Titanium
             this.disposing = true;
             if (Buffer != null)
                 Buffer.Dispose();
+            if (disposing)
+            {
+                timer.Dispose();
+                scrollPen.Dispose();
+            }
             base.Dispose(disposing);
         }
 

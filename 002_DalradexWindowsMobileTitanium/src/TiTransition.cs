@@ -248,15 +248,15 @@ namespace Dalradex.WindowsMobile.Titanium
             #region IDisposable Members
 
             /// <summary>
-            /// Explicit implementation, so only a call made through IDisposable runs it; it also
-            /// disposes NewImage, which is the same object as the owning transition's Image.
+            /// Runs on every Dispose of the box. NewImage is the owning transition's Image, which
+            /// the transition disposes.
             /// </summary>
-            void IDisposable.Dispose()
+            protected override void Dispose(bool disposing)
             {
                 try { OldImage.Dispose(); } catch { }
-                try { NewImage.Dispose(); } catch { }
                 try { gpxBuffer.Dispose(); } catch { }
                 try { backbuffer.Dispose(); } catch { }
+                base.Dispose(disposing);
             }
 
             #endregion

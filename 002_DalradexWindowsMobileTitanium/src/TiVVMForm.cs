@@ -166,6 +166,7 @@ namespace Dalradex.WindowsMobile.Titanium
                 return;
 
             // Paint the background
+            this.BufferGraphics.Clear(this.BackColor);
             if (this.Width < this.Height)
             {
                 if (this.backgroundImage_portrait != null)

@@ -110,6 +110,7 @@ namespace Dalradex.WindowsMobile.Titanium.Utility
             ImageAttributes attribute = new ImageAttributes();
             attribute.SetColorKey(Color.Transparent, Color.Transparent);
             gpxBuffer.DrawImage(image, new Rectangle(x, y, image.Width, image.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attribute);
+            attribute.Dispose();
         }
         /// <summary>
         /// 在用户层的onpaint直接paint出区域，或者结束titaniumlist的onpaint。最后输出到屏幕

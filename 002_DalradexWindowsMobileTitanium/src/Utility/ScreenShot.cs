@@ -89,9 +89,10 @@ namespace Dalradex.WindowsMobile.Titanium.Utility
         {
             ScreenShot.SnapState _state = new ScreenShot.SnapState(bounds, filename, format);
 
-            // With a due time of zero the callback runs at once. Seconds only sets the period, and
-            // Tick disposes the timer on its first run.
-            t = new System.Threading.Timer(new System.Threading.TimerCallback(Tick), _state, 0, 1000 * seconds);
+            // The timer is assigned before it is started, so that Tick, which runs once after the
+            // delay, can dispose it.
+            t = new System.Threading.Timer(new System.Threading.TimerCallback(Tick), _state, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+            t.Change(1000 * seconds, System.Threading.Timeout.Infinite);
         }
 
         private void Tick(object state)
