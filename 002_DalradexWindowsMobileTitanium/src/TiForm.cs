@@ -157,7 +157,7 @@ namespace Dalradex.WindowsMobile.Titanium
             }
             try
             {
-                // Frees the shared snapshot that screenShot may still refer to.
+                // Frees the shared snapshot that ScreenShot keeps for its next snap.
                 ScreenShot.Dispose();
             } catch
             {}
