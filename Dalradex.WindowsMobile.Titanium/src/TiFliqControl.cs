@@ -14,7 +14,7 @@ namespace Dalradex.WindowsMobile.Titanium
     {
         MousePath mousepath = new MousePath();
 
-        private const int flickThreshold = 10;
+        private const int tickInterval = 10;
 
         /// <summary>
         /// Child controls are hooked on the first press on the panel itself, so children added
@@ -28,8 +28,7 @@ namespace Dalradex.WindowsMobile.Titanium
             TravelHorizontal = true;
             TravelVertical = true;
             
-            // Also used as the timer interval in milliseconds.
-            timer.Interval = flickThreshold;
+            timer.Interval = tickInterval;
             timer.Tick += new EventHandler(this.timer_Tick);
 
             this.MouseDown += new MouseEventHandler(this.Control_MouseDown);
@@ -113,7 +112,7 @@ namespace Dalradex.WindowsMobile.Titanium
                     Top += (int)vector.CalculateYSpeed(ticksago);
                     // Speed drops by 0.2 each tick toward zero; the switch to rubber-banding below
                     // 1 keeps it from swinging past zero.
-                    vector.YSpeed += 0.2f * -(float)Math.Sign(vector.YSpeed);
+                    vector.YSpeed += 0.2f * -Math.Sign(vector.YSpeed);
 
                     if (Math.Abs(vector.YSpeed) < 1) { state = ActionState.RubberBanding; }
 

@@ -162,7 +162,7 @@ namespace Dalradex.WindowsMobile.Titanium
                 // 5.
                 int value = (lastY - this.yOffset) / this.ItemHeight;
                 if (value >= ItemList.Count)
-                    return; // Igmore clicks that don't contain an item.
+                    return; // Ignore clicks that don't contain an item.
                 if (value != this.selectedIndex)
                 {
                     this.selectedIndex = value;
@@ -219,12 +219,12 @@ namespace Dalradex.WindowsMobile.Titanium
             }
             if (this.GlassHead != null)
             {
-                this.scaleFactor = (float)this.Width / (float)this.GlassHead.Width;
+                this.scaleFactor = (float)this.Width / this.GlassHead.Width;
                 this.GlassHead.Render(this.Buffer.gpxBuffer, new Rectangle(0, 0, this.Width, (int)(this.scaleFactor * this.GlassHead.Height)));
             }
             if (this.GlassFoot != null)
             {
-                this.scaleFactor = (float)this.Width / (float)this.GlassFoot.Width;
+                this.scaleFactor = (float)this.Width / this.GlassFoot.Width;
                 this.GlassFoot.Render(this.Buffer.gpxBuffer, new Rectangle(0, this.Height - (int)(this.GlassFoot.Height * this.scaleFactor) - 1, this.Width, (int)(this.GlassFoot.Height * this.scaleFactor)));
             }
             this.Buffer.Paint(e);

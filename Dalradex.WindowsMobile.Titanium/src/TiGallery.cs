@@ -42,7 +42,7 @@ namespace Dalradex.WindowsMobile.Titanium
         /// The painted item whose centre is nearest the control centre; it is the target for
         /// snapping.
         /// </summary>
-        int tmpIndex;
+        int nearestIndex;
         volatile bool disposing;
         Size size;
 
@@ -206,10 +206,10 @@ namespace Dalradex.WindowsMobile.Titanium
         /// </summary>
         private void Snap(int index)
         {
-            int width = this.itemzones[index].Width / 2;
-            int center = itemzones[index].Left + width;
-            int disntace = (this.Width / 2) - center;
-            this.xLeft += disntace;
+            int hwidth = this.itemzones[index].Width / 2;
+            int center = itemzones[index].Left + hwidth;
+            int distance = (this.Width / 2) - center;
+            this.xLeft += distance;
             Invalidate();
 
         }
@@ -287,10 +287,10 @@ namespace Dalradex.WindowsMobile.Titanium
         private void Snap()
         {
             
-            int hwidth = this.itemzones[tmpIndex].Width / 2;
-            int center = this.itemzones[tmpIndex].Left + hwidth;
-            int disntace = (this.Width / 2) - center;
-            this.xLeft += disntace;
+            int hwidth = this.itemzones[nearestIndex].Width / 2;
+            int center = this.itemzones[nearestIndex].Left + hwidth;
+            int distance = (this.Width / 2) - center;
+            this.xLeft += distance;
         }
         /// <summary>
         /// Closes a quarter of the gap, and at least a pixel, each tick. Motion ends once the
@@ -299,10 +299,10 @@ namespace Dalradex.WindowsMobile.Titanium
         public bool RubberBand()
         {
             bool anymotion = false;
-            int hwidth = this.itemzones[tmpIndex].Width / 2;
-            int center = this.itemzones[tmpIndex].Left + hwidth;
-            int disntace = (this.Width / 2) - center;
-            this.xLeft += disntace / 4 + Math.Sign(disntace);
+            int hwidth = this.itemzones[nearestIndex].Width / 2;
+            int center = this.itemzones[nearestIndex].Left + hwidth;
+            int distance = (this.Width / 2) - center;
+            this.xLeft += distance / 4 + Math.Sign(distance);
             if (center != this.Width / 2)
                 anymotion = true;
             return anymotion;
@@ -319,8 +319,8 @@ namespace Dalradex.WindowsMobile.Titanium
                         state = ActionState.Stopped;
                         // Without ThrowAllIndexChanges this is the point where the settled centre
                         // item becomes the selection.
-                        if (tmpIndex != selectedIndex)
-                            SelectedIndex = tmpIndex;
+                        if (nearestIndex != selectedIndex)
+                            SelectedIndex = nearestIndex;
                     }
                     break;
                 case ActionState.Flicking:
@@ -415,13 +415,13 @@ namespace Dalradex.WindowsMobile.Titanium
                 if (nMinCenterDiff > nCenterDiff)
                 {
                     nMinCenterDiff = (Width / 2) - (itemzones[index].Left + (itemzones[index].Width / 2));
-                    tmpIndex = index;
+                    nearestIndex = index;
                 }
             }
 
 
-            if (selectedIndex != tmpIndex && this.ThrowAllIndexChanges)
-                SelectedIndex = tmpIndex;
+            if (selectedIndex != nearestIndex && this.ThrowAllIndexChanges)
+                SelectedIndex = nearestIndex;
 
             adapter.EndPaintItems(new PaintEventArgs(gpx, this.Bounds), last);
             

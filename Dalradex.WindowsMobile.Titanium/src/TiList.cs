@@ -46,7 +46,7 @@ namespace Dalradex.WindowsMobile.Titanium
         volatile bool disposing;
         Size size;
         bool realindexflag;
-        bool mouseflag;
+        bool mousePressed;
         protected BackBuffer Buffer;
 
         private event EventHandler<ListEventArgs> SelectedIndexChangedEvent;
@@ -212,7 +212,7 @@ namespace Dalradex.WindowsMobile.Titanium
         #region Mouse Handling
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            mouseflag = true;
+            mousePressed = true;
             base.OnMouseDown(e);
             mousepath.Begin();
             // A touch that stops a running flick is never treated as a click, so it cannot select
@@ -225,7 +225,7 @@ namespace Dalradex.WindowsMobile.Titanium
         protected override void OnMouseMove(MouseEventArgs e)
         {
             // Move and up events without a preceding down in this control are ignored.
-            if (!mouseflag)
+            if (!mousePressed)
                 return;
             base.OnMouseMove(e);
             mousepath.Push();
@@ -244,9 +244,9 @@ namespace Dalradex.WindowsMobile.Titanium
         }
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            if (!mouseflag)
+            if (!mousePressed)
                 return;
-            mouseflag = false;
+            mousePressed = false;
             base.OnMouseUp(e);
             focusedIndex = -1;
 
@@ -354,7 +354,7 @@ namespace Dalradex.WindowsMobile.Titanium
                     int delta = (Environment.TickCount - lasttick);
                     lasttick = Environment.TickCount;
                     this.yTop += (int)vector.CalculateYSpeed(delta);
-                    vector.YSpeed += DecellerationRate * -(float)Math.Sign(vector.YSpeed);
+                    vector.YSpeed += DecellerationRate * -Math.Sign(vector.YSpeed);
                     // The flick ends when it slows below 5, or overshoots by a third of the height
                     // at either end; rubber banding then settles it.
                     if (Math.Abs(vector.YSpeed) < 5 || yTop > this.Height / 3 || yBot < (Height / 3) * 2)
@@ -436,8 +436,8 @@ namespace Dalradex.WindowsMobile.Titanium
                 // shown: the line runs from 50 to 100.
                 int top = first * Height / adapter.ItemCount;
                 int height = (last - first + 1) * Height / adapter.ItemCount;
-                int scrollytop = top + height;
-                gpx.DrawLine(scrollPen, this.Width - 1, top, this.Width - 1, scrollytop);
+                int bottom = top + height;
+                gpx.DrawLine(scrollPen, this.Width - 1, top, this.Width - 1, bottom);
             }
             --index;
             last = index;

@@ -17,7 +17,7 @@ namespace Dalradex.WindowsMobile.Titanium.Utility
 
         [DllImport("coredll.dll", EntryPoint = "ReleaseDC")]
         private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
-        private System.Threading.Timer t;
+        private System.Threading.Timer timer;
 
         /// <summary>
         /// Releases only the shared bitmap last returned by SnapDC.
@@ -91,13 +91,13 @@ namespace Dalradex.WindowsMobile.Titanium.Utility
 
             // The timer is assigned before it is started, so that Tick, which runs once after the
             // delay, can dispose it.
-            t = new System.Threading.Timer(new System.Threading.TimerCallback(Tick), _state, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
-            t.Change(1000 * seconds, System.Threading.Timeout.Infinite);
+            timer = new System.Threading.Timer(new System.Threading.TimerCallback(Tick), _state, System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+            timer.Change(1000 * seconds, System.Threading.Timeout.Infinite);
         }
 
         private void Tick(object state)
         {
-            t.Dispose();
+            timer.Dispose();
             SnapState _state = (SnapState)state;
             // Copies the shared snapshot so the saved image is not disposed by the next snap.
             Image img = new Bitmap(ScreenShot.Snap(_state.Bounds));
