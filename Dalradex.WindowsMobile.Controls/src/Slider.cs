@@ -23,7 +23,7 @@ namespace Dalradex.WindowsMobile.Controls
     {
         private IContainer components;
 
-        #region Construcotr
+        #region Constructor
 
         public Slider()
         {
@@ -855,10 +855,10 @@ namespace Dalradex.WindowsMobile.Controls
 
         public static bool IsVGA()
         {
-            Rectangle bounds1 = Screen.PrimaryScreen.Bounds;
+            Rectangle bounds = Screen.PrimaryScreen.Bounds;
             // This is true when either screen side is 640 or more, whichever way the device is
             // turned.
-            if (((bounds1.Height >= 640)) || ((bounds1.Width >= 640)))
+            if (bounds.Height >= 640 || bounds.Width >= 640)
                 return true;
             return false;
         }
