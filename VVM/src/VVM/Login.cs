@@ -54,11 +54,10 @@ namespace VVM
             DisplayMode mode = DisplayInfo.GetDisplayMode();
 
             lblPhone.Font = DisplayInfo.GetFont(mode, DisplayFont.XLarge, true);
-            lblPhone.Font = DisplayInfo.GetFont(mode, DisplayFont.XLarge, true);
             if (mode == DisplayMode.Landscape)
                 keyPad1.Location = DisplayInfo.IsVGA() ? new Point((this.ClientRectangle.Width - 550) / 2, 212) : new Point((this.ClientRectangle.Width - 275) / 2, 106);
             else
-                keyPad1.Location = DisplayInfo.IsVGA() ? new Point(110, 270) : new Point((55), 106);
+                keyPad1.Location = DisplayInfo.IsVGA() ? new Point(110, 270) : new Point(55, 106);
         }
 
         private void mnuLogin_Click(object sender, EventArgs e)

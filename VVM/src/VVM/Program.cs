@@ -4,16 +4,15 @@ namespace VVM
 {
     static class Program
     {
+        private const string appName = "Visual_Voicemail_Start";
+
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
-
-        private const string appName = "Visual_Voicemail_Start";
-
         static void Main()
         {
-            AppExecutionManager m = new AppExecutionManager(appName);
-            if (!m.IsFirstInstance)
+            AppExecutionManager manager = new AppExecutionManager(appName);
+            if (!manager.IsFirstInstance)
             {
                 Application.Exit();
                 return;

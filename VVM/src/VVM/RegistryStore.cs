@@ -102,9 +102,9 @@ namespace VVM
             DeleteValue("SMSNotification");
         }
 
-        public static void SetAudioOutput(string _output)
+        public static void SetAudioOutput(string output)
         {
-            SetValue("AudioOutput", _output, false);
+            SetValue("AudioOutput", output, false);
         }
         public static string GetAudioOutput()
         {

@@ -30,20 +30,19 @@ namespace VVM
 
         public static void LaunchApp(string strPath)
         {
-            ShellExecuteInfo APPEX = new ShellExecuteInfo();
+            ShellExecuteInfo info = new ShellExecuteInfo();
 
-            GCHandle handle = GCHandle.Alloc((strPath + '\0').ToCharArray(), GCHandleType.Pinned);
+            GCHandle fileHandle = GCHandle.Alloc((strPath + '\0').ToCharArray(), GCHandleType.Pinned);
 
-            APPEX.lpFile = (IntPtr)handle.AddrOfPinnedObject();
-            APPEX.nShow = 1;
+            info.lpFile = fileHandle.AddrOfPinnedObject();
+            info.nShow = 1;
 
-            GCHandle handle2 = new GCHandle();
-            handle2 = GCHandle.Alloc(("Open" + '\0').ToCharArray(), GCHandleType.Pinned);
-            APPEX.lpVerb = (IntPtr)handle2.AddrOfPinnedObject();
+            GCHandle verbHandle = GCHandle.Alloc(("Open" + '\0').ToCharArray(), GCHandleType.Pinned);
+            info.lpVerb = verbHandle.AddrOfPinnedObject();
 
-            ShellExecuteEx(APPEX);
-            handle.Free();
-            handle2.Free();
+            ShellExecuteEx(info);
+            fileHandle.Free();
+            verbHandle.Free();
         }
     }
 }

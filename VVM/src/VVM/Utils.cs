@@ -119,14 +119,14 @@ namespace VVM
                 DateTimeStyles.AllowWhiteSpaces).ToLocalTime();
         }
 
-        public static string GetXmlString(System.Xml.XmlNode test)
+        public static string GetXmlString(System.Xml.XmlNode node)
         {
             // Empty and missing text both come back as String.Empty.
-            if (String.IsNullOrEmpty(test.InnerText))
+            if (String.IsNullOrEmpty(node.InnerText))
             {
                 return String.Empty;
             }
-            return test.InnerText;
+            return node.InnerText;
         }
 
         public static Image CreateThumbnail(Image img, int maxwidth, int maxheight)
@@ -403,27 +403,27 @@ namespace VVM
         /// </summary>
         public static int GetListItemHeight(DisplayMode dm, int fontHeight, int width, int height)
         {
-            int _height = 0;
+            int itemHeight = 0;
             switch (dm)
             {
                 case DisplayMode.Portrait:
-                    if (width == 480) { _height = (fontHeight + 2) * 2; }
-                    else if (height == 400) { _height = ((fontHeight + 1) * 2) + 2; }
-                    else { _height = ((fontHeight + 1) * 2) + 1; }
+                    if (width == 480) { itemHeight = (fontHeight + 2) * 2; }
+                    else if (height == 400) { itemHeight = ((fontHeight + 1) * 2) + 2; }
+                    else { itemHeight = ((fontHeight + 1) * 2) + 1; }
                     break;
                 case DisplayMode.Landscape:
-                    if (width == 640) { _height = (fontHeight + 2) * 2; }
-                    else { _height = ((fontHeight + 2) * 2) + 1; }
+                    if (width == 640) { itemHeight = (fontHeight + 2) * 2; }
+                    else { itemHeight = ((fontHeight + 2) * 2) + 1; }
                     break;
                 case DisplayMode.Square:
-                    if (width == 640) { _height = (fontHeight + 2) * 2; }
-                    else { _height = (fontHeight + 2) * 2; }
+                    if (width == 640) { itemHeight = (fontHeight + 2) * 2; }
+                    else { itemHeight = (fontHeight + 2) * 2; }
                     break;
                 default:
-                    _height = (fontHeight + 2) * 2;
+                    itemHeight = (fontHeight + 2) * 2;
                     break;
             }
-            return _height;
+            return itemHeight;
         }
 
         public static void ShowDebug(string message)

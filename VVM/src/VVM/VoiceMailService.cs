@@ -95,7 +95,7 @@ namespace VVM
             set { _upgradeURL = value; }
         }
         #endregion
-        #region Web Service Mehtods
+        #region Web Service Methods
         /// <summary>
         /// Retrieves the list of voice messages along with the session key
         /// </summary>
@@ -442,8 +442,7 @@ namespace VVM
         {
             // Errors surface as exceptions from PostXMLTransaction, and any non-null result has
             // passed validation.
-            XmlDocument resp = PostXMLTransaction(_url, x);
-            return resp;
+            return PostXMLTransaction(_url, x);
         }
         /// <summary>
         /// Build a new xml document containing the passed data as the request document to go to the test server
@@ -754,7 +753,7 @@ namespace VVM
                         if (!string.IsNullOrEmpty(response.Headers.Get("VER"))) { _ver = response.Headers.Get("VER"); }
                         // The comparison is exact and case-sensitive: only "YES" sets mandatory,
                         // and "yes" or "Y" clear it.
-                        if (!string.IsNullOrEmpty(response.Headers.Get("Mandatory"))) { _mandatory = ((response.Headers.Get("Mandatory") == "YES") ? true : false); }
+                        if (!string.IsNullOrEmpty(response.Headers.Get("Mandatory"))) { _mandatory = (response.Headers.Get("Mandatory") == "YES"); }
                         if (!string.IsNullOrEmpty(response.Headers.Get("UpgradeURL"))) { _upgradeURL = response.Headers.Get("UpgradeURL"); }
                         if (!string.IsNullOrEmpty(response.Headers.Get("sessionCookie"))) { _sessionCookie = response.Headers.Get("sessionCookie"); }
                         if (!string.IsNullOrEmpty(response.Headers.Get("messageLength"))) { _messageLength = response.Headers.Get("messageLength"); }
@@ -859,7 +858,6 @@ namespace VVM
                         resStream = response.GetResponseStream();
 
                         byte[] buffer = new byte[4096];
-                        List<byte> scratch = new List<byte>();
                         using (MemoryStream ms = new MemoryStream())
                         {
                             // Read returns 0 only at end of stream, so the body is gathered in
@@ -869,9 +867,8 @@ namespace VVM
                             {
                                 ms.Write(buffer, 0, bytesRead);
                             }
-                            scratch.AddRange(ms.ToArray());
+                            _ret = ms.ToArray();
                         }
-                        _ret = scratch.ToArray();
 
                         // The headers are applied only after the whole body has been read. A read
                         // failure therefore leaves the session, version and message fields as they
@@ -889,7 +886,7 @@ namespace VVM
 
                         if (!string.IsNullOrEmpty(response.Headers.Get("Mandatory")))
                         {
-                            _mandatory = ((response.Headers.Get("Mandatory") == "YES") ? true : false);
+                            _mandatory = (response.Headers.Get("Mandatory") == "YES");
                         }
 
                         if (!string.IsNullOrEmpty(response.Headers.Get("UpgradeURL")))

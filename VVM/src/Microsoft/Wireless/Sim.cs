@@ -91,18 +91,18 @@ namespace Microsoft.Wireless
                 SimDeinitialize(hSim);
                 throw new Exception("Could not read the service provider from the SIM");
             }
-            byte[] bServiceProvider2 = new byte[(int)iBytesRead];
+            byte[] bServiceProviderChars = new byte[(int)iBytesRead];
             int numServiceProviderChars = 0;
             for (int i = 0; i < (int)iBytesRead; i++)
             {
                 if(bServiceProvider[i]>19 && bServiceProvider[i]<125)
                 {
-                    bServiceProvider2[numServiceProviderChars] = bServiceProvider[i];
+                    bServiceProviderChars[numServiceProviderChars] = bServiceProvider[i];
                     numServiceProviderChars++;
                 }
             }
             SimDeinitialize(hSim);
-            return System.Text.Encoding.ASCII.GetString(bServiceProvider2, 0, numServiceProviderChars);
+            return System.Text.Encoding.ASCII.GetString(bServiceProviderChars, 0, numServiceProviderChars);
         }
     }
 }
