@@ -406,8 +406,8 @@ namespace Dalradex.WindowsMobile.Titanium
             last = index - 1;
 
             // Finds the item whose centre is nearest the control centre. The running minimum
-            // stores a signed value, so after an item right of centre any later item counts as
-            // nearer.
+            // stores a signed value, so once an item right of centre is found no later item
+            // replaces it; the items lie left to right, so those later ones are further away.
             int nMinCenterDiff = Width;
             for (index = first; index <= last; index++)
             {
